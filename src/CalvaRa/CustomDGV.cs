@@ -36,7 +36,10 @@ namespace CalvaRa
             // The scroll bar is always shown and is enabled only when the rows overflow.
             VerticalScrollBar.Enabled = false;
             VerticalScrollBar.Visible = true;
-            VerticalScrollBar.VisibleChanged += new EventHandler(VerticalScrollBar_VisibleChanged);
+            // Mono's grid hides the bar again on each layout, so showing it there again never
+            // settles and starves the window's painting.
+            if (Type.GetType("Mono.Runtime") == null)
+                VerticalScrollBar.VisibleChanged += new EventHandler(VerticalScrollBar_VisibleChanged);
             VerticalScrollBar.EnabledChanged += new EventHandler(VerticalScrollBar_EnabledChanged);
             //set up double buffering
             this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);

@@ -1,7 +1,6 @@
 using System.IO;
 using VelleNix;
 using System.Xml.Serialization;
-using VelleNix.Validators;
 
 namespace CalvaRa
 {
