@@ -98,8 +98,9 @@ namespace CalvaRa.Communications
                     // client is offline. Monitor locks are re-entrant, so Announce can take
                     // Padlock again inside this lock.
                     ClientOnline = true;
-                    // Only aliases missing from SentAliases, or whose serial changed, are
-                    // announced. SentAliases is not cleared here.
+                    // A new connection may reach a server that knows none of the aliases, so
+                    // every alias is announced again.
+                    SentAliases.Clear();
                     InitAliasing();
                 }
                 }
