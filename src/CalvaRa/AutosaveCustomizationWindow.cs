@@ -96,14 +96,17 @@ namespace CalvaRa
             string dateUser = string.Empty;
             string[] str;
 
-            // Loop through the date format columns (in order of displayed index)
-            DataGridViewColumn col = dgvDate.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
+            // Loop through the date format columns (in order of displayed index). Mono's column
+            // collection leaves GetFirstColumn and GetNextColumn unimplemented (always null), so
+            // the visible columns are put in display order here.
+            var visible = dgvDate.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
+            DataGridViewColumn col = visible[0];
             // At least one column is always visible, because Checkbox_Click disables the last
             // checked box, so the first lookup is never null.
             str = GetDateFormat(col.HeaderText);
             dateFormat += str[0];
             dateUser += str[1];
-            col = dgvDate.Columns.GetNextColumn(col, DataGridViewElementStates.Visible, DataGridViewElementStates.None);
+            col = visible.ElementAtOrDefault(visible.IndexOf(col) + 1);
 
             while (col != null)
             {
@@ -112,7 +115,7 @@ namespace CalvaRa
                 str = GetDateFormat(col.HeaderText);
                 dateFormat += str[0];
                 dateUser += str[1];
-                col = dgvDate.Columns.GetNextColumn(col, DataGridViewElementStates.Visible, DataGridViewElementStates.None);
+                col = visible.ElementAtOrDefault(visible.IndexOf(col) + 1);
             }
 
             dateFormat += "]";
