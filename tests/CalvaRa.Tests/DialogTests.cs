@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Windows.Forms;
+using CalvaRa.Properties;
+using MTCommon.Extensions;
+using VelleNix;
+using Xunit;
+
+namespace CalvaRa.Tests
+{
+    public class DialogTests
+    {
+        private static void Type(Form form, string field, string text)
+        {
+            Ui.Get<TextBox>(form, field).Text = text;
+        }
+
+        [Fact]
+        public void NewPasswordIsSavedAsItsHashAndAWrongOneKeepsTheInputDialogOpen()
+        {
+            Ui.Run(() =>
+            {
+                Settings.Default.AdminPassword = string.Empty;
+                using (ChangePasswordDialog dlg = new ChangePasswordDialog(true))
+                {
+                    dlg.Show();
+                    Type(dlg, "txtNew", "secret");
+                    Type(dlg, "txtConfirm", "secret");
+                    Ui.Get<Button>(dlg, "btnOK").PerformClick();
+                    dlg.Close();
+                    Assert.True(dlg.IsDisposed);
+                }
+                Assert.Equal("secret".GetMD5Hash(), Settings.Default.AdminPassword);
+
+                using (InputDialog input = new InputDialog("Password", "Password", true))
+                {
+                    input.Show();
+                    Type(input, "txtInput", "wrong");
+                    input.DialogResult = DialogResult.OK;
+                    input.Close();
+                    Assert.False(input.IsDisposed);
+                    Type(input, "txtInput", "secret");
+                    input.DialogResult = DialogResult.OK;
+                    input.Close();
+                    Assert.True(input.IsDisposed);
+                }
+                Settings.Default.AdminPassword = string.Empty;
+            });
+        }
+
+        [Fact]
+        public void ChangePasswordKeepsTheDialogOpenWhenTheOldPasswordIsWrong()
+        {
+            Ui.Run(() =>
+            {
+                Settings.Default.AdminPassword = "old".GetMD5Hash();
+                using (ChangePasswordDialog dlg = new ChangePasswordDialog(false))
+                {
+                    dlg.Show();
+                    Type(dlg, "txtOld", "not old");
+                    Type(dlg, "txtNew", "new");
+                    Type(dlg, "txtConfirm", "new");
+                    Ui.Get<Button>(dlg, "btnOK").PerformClick();
+                    dlg.Close();
+                    Assert.False(dlg.IsDisposed);
+                }
+                Assert.Equal("old".GetMD5Hash(), Settings.Default.AdminPassword);
+                Settings.Default.AdminPassword = string.Empty;
+            });
+        }
+
+        [Fact]
+        public void FrmStartStartsIdleLoggersAtTheChosenRateAndSavesTheChoices()
+        {
+            MiWiDevice idle = new MiWiDevice { SerialNumber = "1", ID = "idle", Channels = { new Channel() } };
+            MiWiDevice busy = new MiWiDevice { SerialNumber = "2", ID = "busy", Channels = { new Channel() } };
+            // A download in progress keeps the second logger busy.
+            ManualResetEventSlim release = new ManualResetEventSlim();
+            Thread download = new Thread(() => busy.Download(percent => release.Wait()));
+            download.Start();
+            SpinWait.SpinUntil(() => busy.IsBusy, 5000);
+            try
+            {
+                Ui.Run(() =>
+                {
+                    Settings.Default.UpdateRateOverride = false;
+                    Settings.Default.UpdateRatePercentOptions = 50;
+                    using (frmStart dlg = new frmStart(new List<MiWiDevice> { idle, busy }, true))
+                    {
+                        dlg.Show();
+                        ComboBox rates = Ui.Get<ComboBox>(dlg, "cbReadRate");
+                        rates.SelectedItem = idle.SupportedReadingRates.Find(r => r.Seconds == 5);
+                        Ui.Get<Button>(dlg, "btnStart").PerformClick();
+                        Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                    }
+                });
+            }
+            finally
+            {
+                release.Set();
+                download.Join();
+            }
+            Assert.True(idle.IsRunning);
+            Assert.Equal(5u, idle.ReadingRate.Seconds);
+            // 5 s x 0.28 + 13.6 at the middle of the slider.
+            Assert.Equal(15, idle.WirelessStatus.SlowUpdateInterval);
+            Assert.True(idle.IsWrapEnabled);
+            Assert.False(busy.IsRunning);
+            Assert.Equal(5, Settings.Default.StartReadingRateSeconds);
+            idle.Stop();
+        }
+
+        [Fact]
+        public void AutosaveWindowClosesOnAGoodFormatAndStaysOpenOnABadOne()
+        {
+            Ui.Run(() =>
+            {
+                using (AutosaveCustomizationWindow window = new AutosaveCustomizationWindow(null))
+                {
+                    window.Show();
+                    window.DirFormat = "Logs";
+                    window.FileFormat = "[SerialNumber]";
+                    window.DialogResult = DialogResult.OK;
+                    window.Close();
+                    Assert.False(window.IsDisposed);
+
+                    window.DirFormat = "[yyyy]/[DeviceID]";
+                    window.FileFormat = "[SerialNumber]_[m-d-yyyy]";
+                    window.DialogResult = DialogResult.OK;
+                    window.Close();
+                    Assert.True(window.IsDisposed);
+                    Assert.Equal("[yyyy]\\[DeviceID]\\", window.DirFormat);
+                }
+            });
+        }
+
+        [Fact]
+        public void CheckBoxListKeepsOneBoxChecked()
+        {
+            Ui.Run(() =>
+            {
+                ToolStripCheckBoxList list = new ToolStripCheckBoxList();
+                Ui.Call(Ui.Get<CheckBox>(list, "cbSearchID"), "OnClick", EventArgs.Empty);
+                Assert.False(list.IDChecked);
+                Ui.Call(Ui.Get<CheckBox>(list, "cbSearchSerial"), "OnClick", EventArgs.Empty);
+                Assert.False(list.SerialChecked);
+                Assert.True(list.IDChecked);
+            });
+        }
+
+        [Fact]
+        public void ProgressAboveMaximumIsClampedAndClosesTheDialog()
+        {
+            Ui.Run(() =>
+            {
+                Ui.WhenShown<ProgressDialogBase>(dlg => new Thread(() => ProgressDialogBase.Progress = 150).Start());
+                ProgressDialogBase.ShowDialog("Working", 100);
+                Assert.False(ProgressDialogBase.IsVisible);
+            });
+        }
+    }
+}
