@@ -14,14 +14,15 @@ namespace InstallUtil
     {
         public static int Main(string[] args)
         {
-            string path = args.LastOrDefault(a => !a.StartsWith("/") && !a.StartsWith("-"));
-            if (path == null)
+            // The assembly comes last: on this system its path may itself begin with a slash.
+            if (args.Length == 0)
             {
                 Console.Error.WriteLine("Usage: InstallUtil.exe [/u] [/Name=value ...] assembly");
                 return 2;
             }
-            bool uninstall = args.Any(a => a.Equals("/u", StringComparison.OrdinalIgnoreCase) || a.Equals("/uninstall", StringComparison.OrdinalIgnoreCase));
-            string[] parameters = args.Where(a => a != path).ToArray();
+            string path = args[args.Length - 1];
+            string[] parameters = args.Take(args.Length - 1).ToArray();
+            bool uninstall = parameters.Any(a => a.Equals("/u", StringComparison.OrdinalIgnoreCase) || a.Equals("/uninstall", StringComparison.OrdinalIgnoreCase));
 
             Assembly assembly = Assembly.LoadFrom(path);
             foreach (Type type in assembly.GetTypes())
@@ -32,7 +33,14 @@ namespace InstallUtil
                     continue;
                 }
                 Installer installer = (Installer)Activator.CreateInstance(type);
-                installer.Context = new InstallContext(null, parameters);
+                // Mono's InstallContext keeps the slash and drops the value, so the pairs are
+                // parsed here.
+                installer.Context = new InstallContext();
+                foreach (string parameter in parameters)
+                {
+                    string[] pair = parameter.TrimStart('/', '-').Split(new[] { '=' }, 2);
+                    installer.Context.Parameters[pair[0]] = pair.Length > 1 ? pair[1] : "true";
+                }
                 if (uninstall)
                 {
                     installer.Uninstall(null);
