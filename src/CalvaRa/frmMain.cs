@@ -315,14 +315,19 @@ namespace CalvaRa
         private void FilterRows()
         {
             string text = txtSearch.Text.Trim();
-            foreach (DataGridViewRow gridRow in dgvLoggers.Rows)
+            List<bool> visible = rows.Select(row => text == string.Empty
+                || (cblSearch.IDChecked && row.ID.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
+                || (cblSearch.SerialChecked && row.Serial.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
+
+            // The grid will not hide the row at the binding's position, so the position moves to
+            // a row that stays; when none does, that row stays visible.
+            if (visible.Contains(true))
+                bsLoggers.Position = visible.IndexOf(true);
+            for (int i = 0; i < rows.Count; i++)
             {
-                LoggerRow row = (LoggerRow)gridRow.DataBoundItem;
-                bool visible = text == string.Empty
-                    || (cblSearch.IDChecked && row.ID.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
-                    || (cblSearch.SerialChecked && row.Serial.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
-                if (gridRow.Visible != visible)
-                    dgvLoggers.SetRowVisibility(gridRow, visible);
+                bool show = visible[i] || i == bsLoggers.Position;
+                if (dgvLoggers.Rows[i].Visible != show)
+                    dgvLoggers.SetRowVisibility(dgvLoggers.Rows[i], show);
             }
         }
 

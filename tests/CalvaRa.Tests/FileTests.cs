@@ -67,6 +67,10 @@ namespace CalvaRa.Tests
         public void AliasesRoundTripAndAnEmptyListDeletesTheFile()
         {
             string file = TempFile("aliases.xml");
+            // The program keeps one alias list for its life (WCFMessaging listens to it), so the
+            // test puts it back afterwards.
+            FieldInfo list = typeof(Alias).GetField("aliases", BindingFlags.Static | BindingFlags.NonPublic);
+            object programList = Alias.Aliases;
             Ui.Run(() =>
             {
                 Alias.Deserialize(file);
@@ -86,6 +90,7 @@ namespace CalvaRa.Tests
                 Alias.Serialize(file);
                 Assert.False(File.Exists(file));
             });
+            list.SetValue(null, programList);
         }
     }
 }
