@@ -113,6 +113,10 @@ namespace CalvaRa
 
         protected override void Dispose(bool disposing)
         {
+            // Mono's grid deselects the rows it removes while it is disposed, and ReselectRows
+            // would then read rows that have lost their data, so nothing stays selected.
+            selectedIDs.Clear();
+            ClearSelection();
             VerticalScrollBar.VisibleChanged -= new EventHandler(VerticalScrollBar_VisibleChanged);
             VerticalScrollBar.EnabledChanged -= new EventHandler(VerticalScrollBar_EnabledChanged);
             base.Dispose(disposing);

@@ -106,9 +106,6 @@ namespace CalvaRa
             {
                 components.Dispose();
             }
-            // Mono's grid deselects its rows one by one while it is disposed, and CustomDGV
-            // would then read rows that have lost their data; with no DataSource it leaves them.
-            dgvLoggers.DataSource = null;
             base.Dispose(disposing);
         }
 
