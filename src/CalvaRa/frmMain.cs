@@ -83,8 +83,8 @@ namespace CalvaRa
             base.OnLoad(e);
             foreach (MiWiManager manager in managers)
             {
-                manager.DeviceAppeared += (sender, device) => OnUIThread(() => AddLogger(device));
-                manager.DeviceRemoved += (sender, device) => OnUIThread(() => RemoveLogger(device));
+                manager.DeviceAppeared += Manager_DeviceAppeared;
+                manager.DeviceRemoved += Manager_DeviceRemoved;
                 manager.BeaconReceived += Manager_BeaconReceived;
                 manager.Start();
             }
@@ -126,40 +126,55 @@ namespace CalvaRa
             catch (InvalidOperationException) { }
         }
 
-        private void AddLogger(MiWiDevice device)
+        // The calls to the OPC server are made on the device library's threads, so a slow or
+        // absent server does not hold up the window.
+        private void Manager_DeviceAppeared(object sender, MiWiDevice device)
         {
-            DeviceAlias alias = Alias.Aliases.FirstOrDefault(a => a.SerialNumber == device.SerialNumber);
-            rows.Add(new LoggerRow(device) { Alias = alias == null ? null : alias.Alias });
+            OnUIThread(() =>
+            {
+                DeviceAlias alias = Alias.Aliases.FirstOrDefault(a => a.SerialNumber == device.SerialNumber);
+                rows.Add(new LoggerRow(device) { Alias = alias == null ? null : alias.Alias });
+                FilterRows();
+            });
             device.ReadingReceived += Device_ReadingReceived;
             WCFMessaging.Announce(device.SerialNumber, device.Channels.Count);
-            FilterRows();
         }
 
-        private void RemoveLogger(MiWiDevice device)
+        private void Manager_DeviceRemoved(object sender, MiWiDevice device)
         {
             device.ReadingReceived -= Device_ReadingReceived;
-            rows.Remove(rows.First(r => r.Device == device));
+            OnUIThread(() => rows.Remove(rows.First(r => r.Device == device)));
             WCFMessaging.RemoveItem(device.SerialNumber);
         }
 
         private void Device_ReadingReceived(object sender, Reading reading)
         {
+            MiWiDevice device = (MiWiDevice)sender;
+            try
+            {
+                WCFMessaging.SendData(device.SerialNumber, reading.Values, OPCQuality.GOOD, reading.Time);
+                DeviceAlias alias = Alias.Aliases.FirstOrDefault(a => a.SerialNumber == device.SerialNumber);
+                if (alias != null)
+                {
+                    WCFMessaging.SendData(alias.Alias, reading.Values, OPCQuality.GOOD, reading.Time);
+                }
+            }
+            catch (Exception ex)
+            {
+                if (Utils.IsCriticalException(ex))
+                    throw;
+                FileWriter.WriteError(ex, "Reading");
+            }
+
             OnUIThread(() =>
             {
-                MiWiDevice device = (MiWiDevice)sender;
+                LoggerRow row = rows.FirstOrDefault(r => r.Device == device);
+                if (row != null)
+                {
+                    row.Reading = string.Join(", ", reading.Values.Select((value, i) => value + " " + Unit.GetUnitFromBase(device.Channels[i].Unit).Label));
+                }
                 try
                 {
-                    LoggerRow row = rows.FirstOrDefault(r => r.Device == device);
-                    if (row != null)
-                    {
-                        row.Reading = string.Join(", ", reading.Values.Select((value, i) => value + " " + Unit.GetUnitFromBase(device.Channels[i].Unit).Label));
-                    }
-                    WCFMessaging.SendData(device.SerialNumber, reading.Values, OPCQuality.GOOD, reading.Time);
-                    DeviceAlias alias = Alias.Aliases.FirstOrDefault(a => a.SerialNumber == device.SerialNumber);
-                    if (alias != null)
-                    {
-                        WCFMessaging.SendData(alias.Alias, reading.Values, OPCQuality.GOOD, reading.Time);
-                    }
                     IPCMessaging.Instance.SendIPCPacket(reading.Packet);
                 }
                 catch (Exception ex)
