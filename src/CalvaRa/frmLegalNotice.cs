@@ -17,6 +17,7 @@ namespace CalvaRa
         {
             InitializeComponent();
             this.txtNotice.Text = Labeling.Display.LegalNotice.Replace("\n", Environment.NewLine);
+            this.ActiveControl = this.btnOK;
         }
         #endregion
 

@@ -278,15 +278,23 @@ namespace CalvaRa
                 return;
             }
 
-            string basePath = Settings.Default.AutosaveBasePath;
-            if (basePath == string.Empty)
-            {
-                basePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), Labeling.Display.AppName);
-            }
             string name = FileNameParse.ParseFileName(Settings.Default.AutosaveDirFormat + Settings.Default.AutosaveFileFormat, device, start);
-            string path = Path.Combine(basePath, name.Replace('\\', Path.DirectorySeparatorChar) + ".xml");
+            string path = Path.Combine(AutosaveBasePath, name.Replace('\\', Path.DirectorySeparatorChar) + ".xml");
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             PocketPCXML.SerializeToXML(result.ModelInfo, result.Configuration, result.Data, path);
+        }
+
+        /// <summary>
+        /// The autosave folder: the setting, else the documents folder + the program's name.
+        /// </summary>
+        private static string AutosaveBasePath
+        {
+            get
+            {
+                if (Settings.Default.AutosaveBasePath != string.Empty)
+                    return Settings.Default.AutosaveBasePath;
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), Labeling.Display.AppName);
+            }
         }
 
         private void dgvLoggers_CellEndEdit(object sender, DataGridViewCellEventArgs e)
@@ -352,7 +360,7 @@ namespace CalvaRa
         {
             using (AutosaveCustomizationWindow window = new AutosaveCustomizationWindow(this))
             {
-                window.BasePath = Settings.Default.AutosaveBasePath;
+                window.BasePath = AutosaveBasePath;
                 window.DirFormat = Settings.Default.AutosaveDirFormat;
                 window.FileFormat = Settings.Default.AutosaveFileFormat;
                 if (window.ShowDialog() == DialogResult.OK)

@@ -107,7 +107,10 @@ namespace CalvaRa.Tests
             Assert.Equal(15, idle.WirelessStatus.SlowUpdateInterval);
             Assert.True(idle.IsWrapEnabled);
             Assert.False(busy.IsRunning);
+            Settings.Default.Reload();
             Assert.Equal(5, Settings.Default.StartReadingRateSeconds);
+            Assert.Equal(50, Settings.Default.UpdateRatePercentOptions);
+            Assert.Equal("[SerialNumber]", Settings.Default.AutosaveFileFormat);
             idle.Stop();
         }
 

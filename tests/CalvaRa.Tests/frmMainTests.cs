@@ -110,6 +110,8 @@ namespace CalvaRa.Tests
                 Ui.Get<ToolStripButton>(main, "btnDownload").PerformClick();
             });
             Settings.Default.AutosaveBasePath = string.Empty;
+            Settings.Default.AutosaveDirFormat = string.Empty;
+            Settings.Default.AutosaveFileFormat = "[SerialNumber]";
             string file = Path.Combine(basePath, DateTime.Now.Year.ToString(), "100235_Lab-Room.xml");
             Assert.True(File.Exists(file), file);
             Assert.NotEqual("0", (string)XElement.Load(file).Element("ModelLength"));
