@@ -55,7 +55,8 @@ namespace CalvaRa
                 lblBaseVersion.Text += " " + mwm.MyRevision;
                 lblRepeaters.Text += " " + mwm.NetworkBeacons.Count;
             }
-            else pnlBase.Visible = false;
+            // lblNoBase is inside pnlBase, so only the base details are hidden.
+            else lblRepeaters.Visible = lblBaseVersion.Visible = lblBaseAddress.Visible = false;
         }
 
         private void btnOK_Click(object sender, EventArgs e)

@@ -250,7 +250,8 @@ namespace CalvaRa
             }
             else
             {
-                pnlBase.Visible = false;
+                // lblNoBase is inside pnlBase, so only the base details are hidden.
+                lblRepeaters.Visible = lblBaseVersion.Visible = lblBaseAddress.Visible = false;
             }
         }
 

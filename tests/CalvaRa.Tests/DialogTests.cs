@@ -153,6 +153,24 @@ namespace CalvaRa.Tests
         }
 
         [Fact]
+        public void AboutBoxesSayWhenNoBaseStationIsFound()
+        {
+            Ui.Run(() =>
+            {
+                List<VelleNix.Communications.MiWiManager> none = new List<VelleNix.Communications.MiWiManager>();
+                foreach (Form about in new Form[] { new frmAbout(none), new frmAboutGeneric(none) })
+                {
+                    using (about)
+                    {
+                        about.Show();
+                        Assert.True(Ui.Get<Label>(about, "lblNoBase").Visible);
+                        Assert.False(Ui.Get<Label>(about, "lblBaseAddress").Visible);
+                    }
+                }
+            });
+        }
+
+        [Fact]
         public void ProgressAboveMaximumIsClampedAndClosesTheDialog()
         {
             Ui.Run(() =>
