@@ -53,18 +53,12 @@ namespace CalvaRa.Tests
                 throw new Exception(error.Message, error);
         }
 
-        /// <summary>
-        /// The texts of the message boxes answered so far.
-        /// </summary>
-        public static readonly ConcurrentQueue<string> Answered = new ConcurrentQueue<string>();
-
         private static void AnswerMessageBoxes()
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
             {
                 if (form.GetType().Name == "MessageBoxForm")
                 {
-                    Answered.Enqueue(string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)) + " " + Get<string>(form, "msgbox_text"));
                     form.Close();
                 }
             }
