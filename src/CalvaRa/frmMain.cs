@@ -492,7 +492,9 @@ namespace CalvaRa
             this.btnDownload,
             this.txtSearch,
             this.cblSearch});
+            this.tsMain.AutoSize = false;
             this.tsMain.Name = "tsMain";
+            this.tsMain.Size = new System.Drawing.Size(640, 40);
             this.tsMain.TabIndex = 1;
             // 
             // btnStart
@@ -513,6 +515,7 @@ namespace CalvaRa
             // 
             this.txtSearch.Name = "txtSearch";
             this.txtSearch.Size = new System.Drawing.Size(120, 25);
+            this.txtSearch.Control.MinimumSize = new System.Drawing.Size(120, 0);
             this.txtSearch.ToolTipText = "Search";
             this.txtSearch.TextChanged += new System.EventHandler(this.Search_Changed);
             // 

@@ -148,11 +148,27 @@ namespace CalvaRa.Tests
             WithMain((main, grid) =>
             {
                 ToolStripTextBox search = Ui.Get<ToolStripTextBox>(main, "txtSearch");
-                search.Text = "freezer";
+                ToolStripCheckBoxList list = Ui.Get<ToolStripCheckBoxList>(main, "cblSearch");
+                // As laid out on screen: a box wide enough to type in, and both check boxes in their panel.
+                Assert.True(search.Control.Width >= 100, "search box " + search.Control.Bounds);
+                foreach (Control box in list.Control.Controls)
+                    Assert.True(box.Left < list.Control.Width && box.Bottom <= list.Control.Height, box.Text + " " + box.Bounds);
+
+                // Typed as the keyboard does: a WM_CHAR a key.
+                foreach (char c in "fr")
+                    Ui.Call(search.Control, "WndProc", Message.Create(search.Control.Handle, 0x0102, (IntPtr)c, IntPtr.Zero));
+                Assert.Equal("fr", search.Text);
+                Assert.Equal(new[] { true, false, false }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Visible));
+
+                // "1" is in every serial but in one ID only, so clicking "Search by Serial" off hides two.
+                search.Text = "1";
+                CheckBox serial = Ui.Get<CheckBox>(list, "cbSearchSerial");
+                Ui.Call(serial, "OnClick", EventArgs.Empty);
                 Assert.Equal(new[] { true, false, false }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Visible));
 
                 // With only the serial searched, a serial still matches.
-                Ui.Get<ToolStripCheckBoxList>(main, "cblSearch").IDChecked = false;
+                Ui.Call(serial, "OnClick", EventArgs.Empty);
+                list.IDChecked = false;
                 search.Text = "100236";
                 Assert.Equal(new[] { false, false, true }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Visible));
                 search.Text = "10023";
