@@ -56,7 +56,6 @@ namespace CalvaRa
             // 
             // btnOK
             // 
-            btnOK.DialogResult = DialogResult.OK;
             btnOK.Location = new Point(58, 7);
             btnOK.Name = "btnOK";
             btnOK.Size = new Size(75, 23);
@@ -210,6 +209,8 @@ namespace CalvaRa
             Settings.Default.AdminPassword = txtConfirm.Text.GetMD5Hash(); ;
             Settings.Default.Save();
             canClose = true;
+            // Set here rather than by the button: Mono raises FormClosing as soon as the result is set.
+            DialogResult = DialogResult.OK;
         }
 
         private void ChangePasswordDialog_FormClosing(object sender, FormClosingEventArgs e)

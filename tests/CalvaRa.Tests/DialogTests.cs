@@ -16,21 +16,42 @@ namespace CalvaRa.Tests
             Ui.Get<TextBox>(form, field).Text = text;
         }
 
+        /// <summary>
+        /// Shows the dialog modally, as frmMain does, runs the steps from its own loop, and closes
+        /// it if they leave it open.
+        /// </summary>
+        private static DialogResult ShowDialog<T>(T dlg, Action steps) where T : Form
+        {
+            Ui.WhenShown<T>(shown =>
+            {
+                steps();
+                if (dlg.Visible)
+                    dlg.Close();
+            });
+            return dlg.ShowDialog();
+        }
+
         [Fact]
         public void NewPasswordIsSavedAsItsHashAndAWrongOneKeepsTheInputDialogOpen()
         {
             Ui.Run(() =>
             {
                 Settings.Default.AdminPassword = string.Empty;
+                bool stayedOpen = false;
                 using (ChangePasswordDialog dlg = new ChangePasswordDialog(true))
                 {
-                    dlg.Show();
-                    Type(dlg, "txtNew", "secret");
-                    Type(dlg, "txtConfirm", "secret");
-                    Ui.Get<Button>(dlg, "btnOK").PerformClick();
-                    dlg.Close();
-                    Assert.True(dlg.IsDisposed);
+                    // Entries that differ keep it open; one OK on matching ones closes it.
+                    Assert.Equal(DialogResult.OK, ShowDialog(dlg, () =>
+                    {
+                        Type(dlg, "txtNew", "secret");
+                        Type(dlg, "txtConfirm", "secrets");
+                        Ui.Get<Button>(dlg, "btnOK").PerformClick();
+                        stayedOpen = dlg.Visible;
+                        Type(dlg, "txtConfirm", "secret");
+                        Ui.Get<Button>(dlg, "btnOK").PerformClick();
+                    }));
                 }
+                Assert.True(stayedOpen);
                 Assert.Equal("secret".GetMD5Hash(), Settings.Default.AdminPassword);
 
                 using (InputDialog input = new InputDialog("Password", "Password", true))
@@ -50,22 +71,27 @@ namespace CalvaRa.Tests
         }
 
         [Fact]
-        public void ChangePasswordKeepsTheDialogOpenWhenTheOldPasswordIsWrong()
+        public void ChangePasswordStaysOpenOnAWrongOldPasswordAndOneOkOnGoodEntriesClosesIt()
         {
             Ui.Run(() =>
             {
                 Settings.Default.AdminPassword = "old".GetMD5Hash();
+                bool stayedOpen = false;
                 using (ChangePasswordDialog dlg = new ChangePasswordDialog(false))
                 {
-                    dlg.Show();
-                    Type(dlg, "txtOld", "not old");
-                    Type(dlg, "txtNew", "new");
-                    Type(dlg, "txtConfirm", "new");
-                    Ui.Get<Button>(dlg, "btnOK").PerformClick();
-                    dlg.Close();
-                    Assert.False(dlg.IsDisposed);
+                    Assert.Equal(DialogResult.OK, ShowDialog(dlg, () =>
+                    {
+                        Type(dlg, "txtOld", "not old");
+                        Type(dlg, "txtNew", "new");
+                        Type(dlg, "txtConfirm", "new");
+                        Ui.Get<Button>(dlg, "btnOK").PerformClick();
+                        stayedOpen = dlg.Visible && Settings.Default.AdminPassword == "old".GetMD5Hash();
+                        Type(dlg, "txtOld", "old");
+                        Ui.Get<Button>(dlg, "btnOK").PerformClick();
+                    }));
                 }
-                Assert.Equal("old".GetMD5Hash(), Settings.Default.AdminPassword);
+                Assert.True(stayedOpen);
+                Assert.Equal("new".GetMD5Hash(), Settings.Default.AdminPassword);
                 Settings.Default.AdminPassword = string.Empty;
             });
         }
