@@ -25,7 +25,30 @@ namespace CalvaRa
     {
         #region Fields
         private readonly List<MiWiManager> managers;
-        private readonly BindingList<LoggerRow> rows = new BindingList<LoggerRow>();
+        private readonly LoggerRows rows = new LoggerRows();
+
+        /// <summary>
+        /// The grid's rows, sorted in place when a column header is clicked, so rows[i] stays
+        /// grid row i.
+        /// </summary>
+        internal class LoggerRows : BindingList<LoggerRow>
+        {
+            protected override bool SupportsSortingCore { get { return true; } }
+
+            protected override void ApplySortCore(PropertyDescriptor property, ListSortDirection direction)
+            {
+                List<LoggerRow> sorted = Items.OrderBy(row => property.GetValue(row)).ToList();
+                if (direction == ListSortDirection.Descending)
+                    sorted.Reverse();
+                // Each row is reported on its own: Mono's grid fails on a Reset while a row is
+                // selected.
+                for (int i = 0; i < sorted.Count; i++)
+                {
+                    Items[i] = sorted[i];
+                    OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, i));
+                }
+            }
+        }
 
         /// <summary>
         /// One grid row: a logger, its alias and its last reading.

@@ -49,15 +49,17 @@ namespace CalvaRa.Tests
         }
 
         /// <summary>
-        /// A left click on the row, with the pointer really there (the grid reads it).
+        /// A left click on the row (or, with row -1, on the column's header), with the pointer
+        /// really there (the grid reads it).
         /// </summary>
-        internal static void Click(DataGridView grid, int row)
+        internal static void Click(DataGridView grid, int row, int column = 1)
         {
-            System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(1, row, false);
+            System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(column, row, false);
             System.Drawing.Point point = new System.Drawing.Point(cell.X + 5, cell.Y + 5);
             Cursor.Position = grid.PointToScreen(point);
             Ui.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
             Ui.Call(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
+            Ui.Call(grid, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
         }
 
         private static ulong[] Selected(CustomDGV grid)

@@ -175,5 +175,22 @@ namespace CalvaRa.Tests
                 Assert.Equal(new[] { true, true, true }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Visible));
             });
         }
+
+        [Fact]
+        public void AHeaderClickSortsTheLoggersKeepsTheSelectedOneAndTheSearchStillHides()
+        {
+            WithMain((main, grid) =>
+            {
+                CustomDGVTests.Click(grid, 1);
+                CustomDGVTests.Click(grid, -1, 2);
+                Assert.Equal(new[] { "Cold-Store", "Freezer-1", "Lab-Room" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[2].Value));
+                CustomDGVTests.Click(grid, -1, 2);
+                Assert.Equal(new[] { "Lab-Room", "Freezer-1", "Cold-Store" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[2].Value));
+                Assert.Equal("Lab-Room", Logger(grid, grid.SelectedRows.Cast<DataGridViewRow>().Single().Index).ID);
+
+                Ui.Get<ToolStripTextBox>(main, "txtSearch").Text = "fr";
+                Assert.Equal(new[] { false, true, false }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Visible));
+            });
+        }
     }
 }
