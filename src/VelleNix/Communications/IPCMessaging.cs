@@ -357,7 +357,12 @@ namespace VelleNix.Communications
         public void SendIPCPacketCB(object o)
         {
             while(true){
-                if (_IPCPackets.Count == 0) break;
+                lock (IPCPadlock)
+                {
+                    // Checked and cleared under one lock, so a packet queued while the worker
+                    // stops is not left behind: its caller sees false and starts a new worker.
+                    if (_IPCPackets.Count == 0) { IPCSendActive = false; break; }
+                }
                 // Time left before the next send may go out. For example, last send at
                 // 10:00:00.000, pause 2000 ms, now 10:00:00.500 gives a 1500 ms sleep. SendPause
                 // starts at zero, so the first batch is not delayed.
@@ -367,11 +372,6 @@ namespace VelleNix.Communications
                     System.Threading.Thread.Sleep((int)pausetime.TotalMilliseconds);
                 }
                 SendIPCMessages();
-            }
-            lock (IPCPadlock)
-            {
-                // Cleared under the lock so a caller that sees false can start a new worker.
-                IPCSendActive = false;
             }
         }
 
