@@ -85,6 +85,8 @@ namespace CalvaRa
     public static class Alias
     {
         private static BindingList<DeviceAlias> aliases = null;
+        // Set while the file could not be read, so saving does not replace the aliases in it.
+        private static bool loadFailed;
         private static XmlSerializer serializer = new XmlSerializer(typeof(BindingList<DeviceAlias>));
 
         private static string FileName
@@ -110,7 +112,7 @@ namespace CalvaRa
 
         public static void Serialize(string path)
         {
-            if (aliases == null)
+            if (aliases == null || loadFailed)
             {
                 return;
             }
@@ -152,6 +154,7 @@ namespace CalvaRa
 
         public static void Deserialize(string path)
         {
+            loadFailed = false;
             if (!File.Exists(path))
             {
                 aliases = new BindingList<DeviceAlias>();
@@ -166,10 +169,11 @@ namespace CalvaRa
                     reader.Close();
                 }
             }
-            catch (IOException)
+            catch (Exception ex) when (ex is IOException || ex is InvalidOperationException)
             {
                 MessageBox.Show("Unable to load alias settings.", "Unable to load");
                 aliases = new BindingList<DeviceAlias>();
+                loadFailed = true;
             }
         }
     }

@@ -88,6 +88,8 @@ namespace CalvaRa
         /// Null means not yet loaded. The list is read from disk on first access to Aliases.
         /// </summary>
         private static BindingList<DeviceAlias> aliases = null;
+        // Set while the file could not be read, so saving does not replace the aliases in it.
+        private static bool loadFailed;
         private static XmlSerializer serializer = new XmlSerializer(typeof(BindingList<DeviceAlias>));
 
         // Chooses default values of where to store the aliases
@@ -116,9 +118,9 @@ namespace CalvaRa
 
         public static void Serialize(string path)
         {
-            // Nothing is written if the list was never loaded, so an existing file is left
-            // untouched.
-            if (aliases == null) return;
+            // Nothing is written if the list was never loaded, or its file could not be read, so
+            // an existing file is left untouched.
+            if (aliases == null || loadFailed) return;
 
             if (!File.Exists(path))
             {
@@ -162,6 +164,7 @@ namespace CalvaRa
 
         public static void Deserialize(string path)
         {
+            loadFailed = false;
             if (!File.Exists(path))
             {
                 // A missing file is not an error; it gives an empty list.
@@ -181,11 +184,12 @@ namespace CalvaRa
                         sr.Close();
                     }
                 }
-                catch (IOException)
+                catch (Exception ex) when (ex is IOException || ex is InvalidOperationException)
                 {
-                    // Only IOException falls back to an empty list.
+                    // A file that cannot be read or holds no alias list gives an empty list.
                     System.Windows.Forms.MessageBox.Show("Unable to load alias settings.", "Unable to load");
                     aliases = new BindingList<DeviceAlias>();
+                    loadFailed = true;
                 }
             }
         }

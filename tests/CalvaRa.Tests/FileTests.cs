@@ -64,7 +64,7 @@ namespace CalvaRa.Tests
         }
 
         [Fact]
-        public void AliasesRoundTripAndAnEmptyListDeletesTheFile()
+        public void AliasesRoundTripAnEmptyListDeletesTheFileAndAnUnreadableOneIsKept()
         {
             string file = TempFile("aliases.xml");
             // The program keeps one alias list for its life (WCFMessaging listens to it), so the
@@ -89,6 +89,13 @@ namespace CalvaRa.Tests
                 Alias.Aliases.Clear();
                 Alias.Serialize(file);
                 Assert.False(File.Exists(file));
+
+                // A file that holds no alias list loads as an empty list and is not deleted.
+                File.WriteAllText(file, "<ArrayOfDeviceAlias><DeviceAlias>");
+                Alias.Deserialize(file);
+                Assert.Empty(Alias.Aliases);
+                Alias.Serialize(file);
+                Assert.Equal("<ArrayOfDeviceAlias><DeviceAlias>", File.ReadAllText(file));
             });
             list.SetValue(null, programList);
         }
