@@ -185,8 +185,8 @@ namespace CalvaRa
         private TimerProgressDialog(string message, int progressMax, int displayTimeMS) : base(message, progressMax)
         {
             // Twenty steps fill the bar: a maximum of 100 gives a step of 5. A maximum below 20
-            // gives a step of 0, so the bar never advances.
-            pbUpdate.Step = progressMax / 20;
+            // gives a step of 1, so the bar still reaches its maximum.
+            pbUpdate.Step = Math.Max(1, progressMax / 20);
             // Starts at 1 so the bar shows movement at once.
             pbUpdate.Value = 1;
             FormClosing += new FormClosingEventHandler(TimerProgressDialog_FormClosing);
@@ -216,6 +216,8 @@ namespace CalvaRa
         {
             Instance = new TimerProgressDialog(message, progressMax, displayTimeMS);
             Instance.ShowDialog();
+            Instance.Dispose();
+            Instance = null;
         }
 
         public static new void ShowDialog(string message, int progressMax)
@@ -223,6 +225,8 @@ namespace CalvaRa
             // Without a given time the bar fills in about 5000 ms.
             Instance = new TimerProgressDialog(message, progressMax, 5000);
             Instance.ShowDialog();
+            Instance.Dispose();
+            Instance = null;
         }
     }
 }

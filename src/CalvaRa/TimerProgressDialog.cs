@@ -19,7 +19,7 @@ namespace CalvaRa
 		private TimerProgressDialog(string message,int progressMax,int displayTimeMS) : base(message, progressMax)
 		{
 			// Set the properties of the progress bar
-			pbUpdate.Step = progressMax / 20;
+			pbUpdate.Step = Math.Max(1, progressMax / 20);
 			pbUpdate.Value = 1;
 			
 			// Hook into the form closing event
@@ -49,7 +49,7 @@ namespace CalvaRa
 		private void timer_Tick(object sender, EventArgs e)
 		{
 			// Each tick adds a twentieth of progressMax, e.g. 5 when progressMax is 100. Below 20
-			// the step is 0.
+			// the step is 1.
 			Progress += pbUpdate.Step;
 		}
 
@@ -63,6 +63,8 @@ namespace CalvaRa
 			// Create a new instance of our status dialog and display
 			Instance = new TimerProgressDialog(message, progressMax, displayTimeMS);
 			Instance.ShowDialog();
+			Instance.Dispose();
+			Instance = null;
 		}
 
 		/// <summary>
@@ -73,6 +75,8 @@ namespace CalvaRa
 			// Create a new instance of our status dialog and display
 			Instance = new TimerProgressDialog(message,progressMax,5000);
 			Instance.ShowDialog();
+			Instance.Dispose();
+			Instance = null;
 		}
 	}
 }

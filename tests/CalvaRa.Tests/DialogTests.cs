@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using CalvaRa.Properties;
@@ -197,13 +198,23 @@ namespace CalvaRa.Tests
         }
 
         [Fact]
-        public void ProgressAboveMaximumIsClampedAndClosesTheDialog()
+        public void ProgressDialogsCloseAtTheirMaximumAlsoWithFewerThanTwentySteps()
         {
             Ui.Run(() =>
             {
                 Ui.WhenShown<ProgressDialogBase>(dlg => new Thread(() => ProgressDialogBase.Progress = 150).Start());
                 ProgressDialogBase.ShowDialog("Working", 100);
                 Assert.False(ProgressDialogBase.IsVisible);
+
+                // A timed dialog with a maximum below 20 still fills and closes by itself.
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+                using (System.Windows.Forms.Timer guard = new System.Windows.Forms.Timer { Interval = 5000 })
+                {
+                    guard.Tick += delegate { guard.Stop(); Application.OpenForms.OfType<TimerProgressDialog>().Single().Close(); };
+                    guard.Start();
+                    TimerProgressDialog.ShowDialog("Starting", 10, 200);
+                }
+                Assert.True(watch.ElapsedMilliseconds < 5000, "the timed dialog did not close by itself");
             });
         }
     }
