@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Security.Cryptography;
 using System.Windows.Forms;
 using CalvaRa.Properties;
 using MTCommon.Extensions;
@@ -173,6 +174,40 @@ namespace CalvaRa
             }
         }
 
+        /// <summary>
+        /// The password as it is stored: a random salt and the PBKDF2 hash of the password with
+        /// it, both Base64, joined by ':'.
+        /// </summary>
+        internal static string HashPassword(string password)
+        {
+            byte[] salt = new byte[16];
+            using (RandomNumberGenerator random = RandomNumberGenerator.Create())
+            {
+                random.GetBytes(salt);
+            }
+            return Convert.ToBase64String(salt) + ":" + Pbkdf2(password, salt);
+        }
+
+        /// <summary>
+        /// Whether the password is the stored one. A stored value with no salt is the MD5 hash
+        /// that earlier versions stored.
+        /// </summary>
+        internal static bool PasswordMatches(string stored, string password)
+        {
+            string[] parts = stored.Split(':');
+            if (parts.Length == 1)
+                return stored == password.GetMD5Hash();
+            return parts[1] == Pbkdf2(password, Convert.FromBase64String(parts[0]));
+        }
+
+        private static string Pbkdf2(string password, byte[] salt)
+        {
+            using (Rfc2898DeriveBytes hash = new Rfc2898DeriveBytes(password, salt, 100000, HashAlgorithmName.SHA256))
+            {
+                return Convert.ToBase64String(hash.GetBytes(32));
+            }
+        }
+
         private void btnOK_Click(object sender, EventArgs e)
         {
             // Old password should be plain text entry        
@@ -189,9 +224,8 @@ namespace CalvaRa
 
             if (!isNewPassword)
             {
-                // Convert old PW text string to MD5 hash for checking vs stored setting
-                oldPW = oldPW.GetMD5Hash();
-                if (string.Compare(Settings.Default.AdminPassword, oldPW) != 0)
+                // Check the old PW text string against the stored setting
+                if (!PasswordMatches(Settings.Default.AdminPassword, oldPW))
                 {
                     MessageBox.Show("Old password is invalid");
                     return;
@@ -205,8 +239,8 @@ namespace CalvaRa
                 return;
             }
 
-            // Convert entery to MD5 hash and save
-            Settings.Default.AdminPassword = txtConfirm.Text.GetMD5Hash(); ;
+            // Convert entery to a salted hash and save
+            Settings.Default.AdminPassword = HashPassword(txtConfirm.Text);
             Settings.Default.Save();
             canClose = true;
             // Set here rather than by the button: Mono raises FormClosing as soon as the result is set.

@@ -45,7 +45,7 @@ namespace CalvaRa
                 string pw = Settings.Default.AdminPassword;
                 bool incorrect = false;
                 if (devPW == string.Empty)
-                    incorrect = pw != VelleNix.Extensions.GetMD5Hash(Input);
+                    incorrect = !ChangePasswordDialog.PasswordMatches(pw, Input);
                 else
                     incorrect = Input != devPW;
 

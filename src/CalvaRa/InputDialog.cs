@@ -146,7 +146,7 @@ namespace CalvaRa
                     bool bad = false;
 
                     if (devPW == string.Empty)
-                        bad = (String.Compare(pwHash, Input.GetMD5Hash()) != 0);
+                        bad = !ChangePasswordDialog.PasswordMatches(pwHash, Input);
                     else
                         bad = (String.Compare(Input, devPW) != 0);
 

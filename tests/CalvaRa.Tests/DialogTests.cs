@@ -33,7 +33,7 @@ namespace CalvaRa.Tests
         }
 
         [Fact]
-        public void NewPasswordIsSavedAsItsHashAndAWrongOneKeepsTheInputDialogOpen()
+        public void NewPasswordIsSavedSaltedAndAWrongOneKeepsTheInputDialogOpen()
         {
             Ui.Run(() =>
             {
@@ -53,7 +53,8 @@ namespace CalvaRa.Tests
                     }));
                 }
                 Assert.True(stayedOpen);
-                Assert.Equal("secret".GetMD5Hash(), Settings.Default.AdminPassword);
+                // Stored salted, not as the password's plain MD5 hash.
+                Assert.NotEqual("secret".GetMD5Hash(), Settings.Default.AdminPassword);
 
                 using (InputDialog input = new InputDialog("Password", "Password", true))
                 {
@@ -76,6 +77,7 @@ namespace CalvaRa.Tests
         {
             Ui.Run(() =>
             {
+                // The unsalted MD5 hash that earlier versions stored still counts.
                 Settings.Default.AdminPassword = "old".GetMD5Hash();
                 bool stayedOpen = false;
                 using (ChangePasswordDialog dlg = new ChangePasswordDialog(false))
@@ -92,7 +94,7 @@ namespace CalvaRa.Tests
                     }));
                 }
                 Assert.True(stayedOpen);
-                Assert.Equal("new".GetMD5Hash(), Settings.Default.AdminPassword);
+                Assert.True(ChangePasswordDialog.PasswordMatches(Settings.Default.AdminPassword, "new"));
                 Settings.Default.AdminPassword = string.Empty;
             });
         }
