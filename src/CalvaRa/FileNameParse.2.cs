@@ -12,7 +12,7 @@ namespace CalvaRa
 
         public static string ParseFileName(string pathIn, Device sender, DateTime startDate)
         {
-            string parseStr = "[" + new string(Path.GetInvalidFileNameChars()) + "]";
+            string parseStr = "[" + Regex.Escape(new string(Path.GetInvalidFileNameChars())) + "]";
             Regex r = new Regex(parseStr, RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
 
             // Device fields are filled in before SeparateDate runs, because it treats every

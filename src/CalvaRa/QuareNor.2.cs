@@ -201,14 +201,16 @@ namespace CalvaRa
 			}
 			catch(Exception e)
 			{                
-				// No separator is appended, so when more than one shortcut fails the directories
-				// run together in the message box.
-				errors += directory + " (" + e.Message + ")";
+				// Each failure ends with a newline, so several failed directories are shown one per
+				// line.
+				errors += directory + " (" + e.Message + ")\n";
 			}
 		}
 
 		private void DeleteAllShortcuts()
 		{
+			// Only this sweep's failures are reported.
+			errors = string.Empty;
 			// 1) Handle All Users desktop shortcut
 			object arg;
 
@@ -253,8 +255,6 @@ namespace CalvaRa
 			DeleteShortcut(QuickLaunchFolder);
 
 
-			// Errors from an earlier Install in this same instance would also be shown here, since
-			// the field is never reset.
 			if(errors != string.Empty)
 				MessageBox.Show("One or more shortcuts could not be deleted.\n\n" + errors);
 		}

@@ -169,7 +169,7 @@ namespace CalvaRa
         {
             string shortcutAddress = Path.Combine(directory, SHORTCUTNAME);
             // An existing shortcut is kept as it is, not overwritten.
-            if (File.Exists(shortcutAddress)) return;
+            if (System.IO.File.Exists(shortcutAddress)) return;
 
             try
             {
@@ -193,6 +193,8 @@ namespace CalvaRa
         /// </summary>
         private void DeleteAllShortcuts()
         {
+            // Only this sweep's failures are reported.
+            errors = string.Empty;
             // Delete all users' desktop shortcuts
             try
             {
@@ -259,9 +261,9 @@ namespace CalvaRa
             string shortcutAddress = Path.Combine(directory, SHORTCUTNAME);
             try
             {
-                if (File.Exists(shortcutAddress))
+                if (System.IO.File.Exists(shortcutAddress))
                 {
-                    File.Delete(shortcutAddress);
+                    System.IO.File.Delete(shortcutAddress);
                 }
                 if (deleteDir)
                 {
