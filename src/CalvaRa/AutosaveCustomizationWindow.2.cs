@@ -67,9 +67,11 @@ namespace CalvaRa
         /// </summary>
         public static string Show(Form owner)
         {
-            AutosaveCustomizationWindow window = new AutosaveCustomizationWindow(owner);
-            window.ShowDialog();
-            return window.DirFormat;
+            using (AutosaveCustomizationWindow window = new AutosaveCustomizationWindow(owner))
+            {
+                window.ShowDialog();
+                return window.DirFormat;
+            }
         }
 
         private void dataGridView1_ColumnDisplayIndexChanged(object sender, DataGridViewColumnEventArgs e)

@@ -76,10 +76,12 @@ namespace CalvaRa
         /// </summary>
         public static string Show(Form owner)
         {
-            AutosaveCustomizationWindow window = new AutosaveCustomizationWindow(owner);
-            window.ShowDialog();
+            using (AutosaveCustomizationWindow window = new AutosaveCustomizationWindow(owner))
+            {
+                window.ShowDialog();
 
-            return window.DirFormat;
+                return window.DirFormat;
+            }
         }
 
         /// <summary>

@@ -233,11 +233,13 @@ namespace CalvaRa
             if (mouseDownHit == null)
                 return;
 
-            // While a cell is being edited, the flags stay as they are and no right-click is
-            // reported.
+            // While a cell is being edited, no right-click is reported, but a drag still ends
+            // with the left button.
             if (CurrentCell != null)
                 if (CurrentCell.IsInEditMode)
                 {
+                    if (e.Button == MouseButtons.Left)
+                        isDragging = false;
                     base.OnMouseUp(e);
                     return;
                 }

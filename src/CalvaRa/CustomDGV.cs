@@ -248,6 +248,9 @@ namespace CalvaRa
             {
                 if (CurrentCell.IsInEditMode)
                 {
+                    // A drag ends with the left button all the same.
+                    if (e.Button == MouseButtons.Left)
+                        isDragging = false;
                     base.OnMouseUp(e);
                     return;
                 }

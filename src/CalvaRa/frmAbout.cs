@@ -66,8 +66,10 @@ namespace CalvaRa
 
         private void lblViewLegal_Click(object sender, EventArgs e)
         {
-            Form dlg = new frmLegalNotice() { Owner = this };
-            dlg.ShowDialog();
+            using (Form dlg = new frmLegalNotice() { Owner = this })
+            {
+                dlg.ShowDialog();
+            }
         }
 
         protected override void Dispose(bool disposing)

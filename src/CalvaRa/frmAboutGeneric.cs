@@ -262,11 +262,13 @@ namespace CalvaRa
 
         private void lblViewLegal_Click(object sender, System.EventArgs e)
         {
-            frmLegalNotice frmLicense = new frmLegalNotice();
-            // Owner keeps the notice above this dialog. ShowDialog blocks until the notice is
-            // closed.
-            frmLicense.Owner = this;
-            frmLicense.ShowDialog();
+            using (frmLegalNotice frmLicense = new frmLegalNotice())
+            {
+                // Owner keeps the notice above this dialog. ShowDialog blocks until the notice is
+                // closed.
+                frmLicense.Owner = this;
+                frmLicense.ShowDialog();
+            }
         }
     }
 }

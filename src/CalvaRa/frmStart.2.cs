@@ -28,8 +28,6 @@ namespace CalvaRa
             else
                 cbReadRate.SelectedIndex = 0;
 
-            selectedReadingRate = Math.Min(selectedReadingRate, 60);
-
             rbOverride.Checked = CalvaRa.Properties.Settings.Default.UpdateRateOverride;
             rbAutomatic.Checked = !rbOverride.Checked;
 

@@ -37,8 +37,6 @@ namespace CalvaRa
             else // on the first use of this form, set the drop down to the first item
                 this.cbReadRate.SelectedIndex = 0;
 
-            selectedReadingRate = Math.Min(selectedReadingRate, 60);
-
             this.rbOverride.Checked = Settings.Default.UpdateRateOverride;
             this.rbAutomatic.Checked = !this.rbOverride.Checked;
 
