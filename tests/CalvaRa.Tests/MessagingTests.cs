@@ -38,7 +38,7 @@ namespace CalvaRa.Tests
         }
 
         [Fact]
-        public void AliasesAndReadingsReachTheOPCServerAndAliasesComeBackAfterAnOutage()
+        public void AliasesAndReadingsReachTheOPCServerAndTagsComeBackAfterAnOutage()
         {
             OPCServer server = new OPCServer(TextWriter.Null);
             ServiceHost host = Host(server);
@@ -66,9 +66,12 @@ namespace CalvaRa.Tests
                 server = new OPCServer(TextWriter.Null);
                 host = Host(server);
                 WaitFor(() => server.Tags.ContainsKey("Well"));
+                // The logger announced before the outage is announced to the new server too.
+                WaitFor(() => WCFMessaging.SendData("W1", new double?[] { 1.5, null }, OPCQuality.GOOD, DateTime.Now));
             }
             finally
             {
+                WCFMessaging.RemoveItem("W1");
                 Alias.Aliases.Remove(tank);
                 Alias.Aliases.Remove(well);
                 host.Close();
@@ -76,7 +79,7 @@ namespace CalvaRa.Tests
         }
 
         [Fact]
-        public void PacketsReachTheMessageServerWindowAsWrapperMessages()
+        public void PacketsReachTheMessageServerWindowAsWrapperMessagesOf255AtMost()
         {
             string dir = Path.Combine(Path.GetTempPath(), "calvara-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -99,6 +102,13 @@ namespace CalvaRa.Tests
             Assert.Equal("4 5 01 01 02 00 00", lines[0]);
             Assert.Equal("4 6 02 03 04 05 00 00", lines[1]);
             Assert.True(DateTime.Now - first > TimeSpan.FromSeconds(1.5), "the second message came before the send pause");
+
+            // The count byte holds 255 packets; the rest follow in the next message.
+            Assert.True(ipc.SendIPCPacket(Enumerable.Repeat(new byte[] { 7 }, 300).ToList()));
+            WaitFor(() => File.ReadAllLines(window).Length == 4);
+            lines = File.ReadAllLines(window);
+            Assert.StartsWith("4 258 ff 07 ", lines[2]);
+            Assert.StartsWith("4 48 2d 07 ", lines[3]);
         }
     }
 }

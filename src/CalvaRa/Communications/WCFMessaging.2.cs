@@ -83,7 +83,10 @@ namespace CalvaRa.Communications
                         _sendClient = new IPCDataSentClient();
                         _sendClient.Open();
                         ClientOnline = true;
-                        //Send registered alias information:
+                        //Send registered logger and alias information, all of it: the server may be new
+                        foreach (KeyValuePair<string, int> tag in _announcedTags.ToList())
+                            Announce(tag.Key, tag.Value);
+                        _sentAliases.Clear();
                         InitAliasing();
                     }
                 }
@@ -133,6 +136,8 @@ namespace CalvaRa.Communications
         }
         internal static void RemoveItem(string serial)
         {
+            lock (Padlock)
+                _announcedTags.Remove(serial);
             if (!ClientOnline) return;
             lock (Padlock)
             {
@@ -149,6 +154,9 @@ namespace CalvaRa.Communications
         }
         internal static void Announce(string serial, int channelCount)
         {
+            //Kept even while offline, so the next connection announces it
+            lock (Padlock)
+                _announcedTags[serial] = channelCount;
             if (!ClientOnline) return;
             lock (Padlock)
             {
@@ -168,10 +176,13 @@ namespace CalvaRa.Communications
         private static void InitAliasing()
         {
             //Initialize aliases
-            UpdateAliases(Alias.Aliases);
+            UpdateAliases(Alias.Aliases.ToList());
+            // Subscribed once, however often the client reconnects
+            Alias.Aliases.ListChanged -= new ListChangedEventHandler(Aliases_ListChanged);
             Alias.Aliases.ListChanged += new ListChangedEventHandler(Aliases_ListChanged);
         }
         static List<DeviceAlias> _sentAliases = new List<DeviceAlias>();
+        static Dictionary<string, int> _announcedTags = new Dictionary<string, int>();
         public static List<DeviceAlias> SentAliases { get { return _sentAliases; } }
         private static void UpdateAliases(IList<DeviceAlias> aliases)
         {
@@ -198,18 +209,21 @@ namespace CalvaRa.Communications
         }
         static void Aliases_ListChanged(object sender, ListChangedEventArgs e)
         {
-            UpdateAliases(sender as IList<DeviceAlias>);
-            //Check the sent aliases to see if any are missing from the current list
-            var sent = _sentAliases.Where(val => !((sender as IList<DeviceAlias>).Select(val2 => val2.Alias).Contains(val.Alias))).ToArray();
-            if (sent.Length > 0)
+            lock (Padlock)
             {
-                foreach (var alias in sent)
+                UpdateAliases(sender as IList<DeviceAlias>);
+                //Check the sent aliases to see if any are missing from the current list
+                var sent = _sentAliases.Where(val => !((sender as IList<DeviceAlias>).Select(val2 => val2.Alias).Contains(val.Alias))).ToArray();
+                if (sent.Length > 0)
                 {
-                    Console.WriteLine("Removing unused alias: " + alias);
-                    _sentAliases.Remove(alias);
-                    RemoveItem(alias.Alias);
-                }
+                    foreach (var alias in sent)
+                    {
+                        Console.WriteLine("Removing unused alias: " + alias);
+                        _sentAliases.Remove(alias);
+                        RemoveItem(alias.Alias);
+                    }
 
+                }
             }
         }
     }

@@ -98,8 +98,10 @@ namespace CalvaRa.Communications
                     // client is offline. Monitor locks are re-entrant, so Announce can take
                     // Padlock again inside this lock.
                     ClientOnline = true;
-                    // A new connection may reach a server that knows none of the aliases, so
-                    // every alias is announced again.
+                    // A new connection may reach a server that knows none of the loggers and
+                    // aliases, so every one is announced again.
+                    foreach (KeyValuePair<string, int> tag in AnnouncedTags.ToList())
+                        Announce(tag.Key, tag.Value);
                     SentAliases.Clear();
                     InitAliasing();
                 }
@@ -142,6 +144,8 @@ namespace CalvaRa.Communications
 
         static internal void RemoveItem(string serial)
         {
+            lock (Padlock)
+                AnnouncedTags.Remove(serial);
             if (!ClientOnline)
                 return;
             lock (Padlock)
@@ -158,6 +162,9 @@ namespace CalvaRa.Communications
 
         static internal void Announce(string serial, int channelCount)
         {
+            // Kept even while offline, so the next connection announces it.
+            lock (Padlock)
+                AnnouncedTags[serial] = channelCount;
             if (!ClientOnline)
                 return;
             lock (Padlock)
@@ -174,7 +181,8 @@ namespace CalvaRa.Communications
 
         private static void InitAliasing()
         {
-            UpdateAliases(Alias.Aliases);
+            // A copy, since the window's thread may change the list meanwhile.
+            UpdateAliases(Alias.Aliases.ToList());
         }
 
         private static void UpdateAliases(IList<DeviceAlias> aliases)
@@ -209,24 +217,31 @@ namespace CalvaRa.Communications
 
         static void Aliases_ListChanged(object sender, ListChangedEventArgs e)
         {
-            UpdateAliases(sender as IList<DeviceAlias>);
-
-            // Now remove any aliases which are in the sent list but not in the supplied list
-            var remove = SentAliases.Where(val => !((sender as IList<DeviceAlias>).Select(val2 => val2.Alias).Contains(val.Alias))).ToArray();
-            // Removals run after UpdateAliases, and the array copy lets SentAliases be modified
-            // inside the loop.
-            if (remove.Length > 0)
+            // SentAliases is shared with the worker thread, which announces them all again on a
+            // reconnect.
+            lock (Padlock)
             {
-                foreach (var alias in remove)
+                UpdateAliases(sender as IList<DeviceAlias>);
+
+                // Now remove any aliases which are in the sent list but not in the supplied list
+                var remove = SentAliases.Where(val => !((sender as IList<DeviceAlias>).Select(val2 => val2.Alias).Contains(val.Alias))).ToArray();
+                // Removals run after UpdateAliases, and the array copy lets SentAliases be modified
+                // inside the loop.
+                if (remove.Length > 0)
                 {
-                    System.Console.WriteLine("Removing unused alias: " + alias);
-                    SentAliases.Remove(alias);
-                    RemoveItem(alias.Alias);
+                    foreach (var alias in remove)
+                    {
+                        System.Console.WriteLine("Removing unused alias: " + alias);
+                        SentAliases.Remove(alias);
+                        RemoveItem(alias.Alias);
+                    }
                 }
             }
         }
 
         static public List<DeviceAlias> SentAliases { get { return _sentAliases; } }
+        // The channel count of each tag announced and not removed.
+        private static readonly Dictionary<string, int> AnnouncedTags = new Dictionary<string, int>();
         private static List<DeviceAlias> _sentAliases;
     }
 }

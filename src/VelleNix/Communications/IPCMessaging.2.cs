@@ -125,6 +125,9 @@ namespace VelleNix.Communications
         private static extern IntPtr SendMessageTimeout(IntPtr hwnd, uint wMsg, IntPtr wParam, IntPtr lParam,
             SendMessageTimeoutFlags flags, uint timeout, out IntPtr result);
 
+        [DllImport("kernel32.dll")]
+        static extern IntPtr LocalFree(IntPtr hMem);
+
         [DllImport("kernel32.dll", SetLastError = true)]
         static extern uint FormatMessage(uint dwFlags, IntPtr lpSource,
            uint dwMessageId, uint dwLanguageId, ref IntPtr lpBuffer, uint nSize, IntPtr pArguments);
@@ -308,6 +311,7 @@ namespace VelleNix.Communications
             {
                 // Add the error text to our return string
                 string sError = Marshal.PtrToStringAnsi(lpMsgBuf);
+                LocalFree(lpMsgBuf);
                 sRetString += sError;
             }
 
@@ -389,8 +393,16 @@ namespace VelleNix.Communications
         {
             while (true)
             {
-                if (_IPCPackets.Count == 0)
-                    break;
+                lock (IPCPadlock)
+                {
+                    // The flag is cleared under the same lock as the check, so a packet queued
+                    // as this worker stops finds the flag clear and queues a new worker.
+                    if (_IPCPackets.Count == 0)
+                    {
+                        IPCSendActive = false;
+                        break;
+                    }
+                }
 
                 // This waits out whatever remains of SendPause since the last send. For example,
                 // with a 2000 ms pause and 500 ms already gone since the last send, it sleeps 1500
@@ -401,13 +413,6 @@ namespace VelleNix.Communications
 
                 SendIPCMessages();
             }
-
-            lock (IPCPadlock)
-            {
-                // The flag is cleared under the lock, so a later SendIPCPacket call queues a new
-                // worker.
-                IPCSendActive = false;
-            }
         }
 
         private void SendIPCMessages()
@@ -415,10 +420,11 @@ namespace VelleNix.Communications
             List<byte> bytes = new List<byte>();
             lock (IPCPadlock)
             {
-                // The first byte holds the packet count, cast to a byte, and the packets follow
-                // back to back with no separators between them.
-                bytes.Add((byte)_IPCPackets.Count);
-                foreach (byte[] bytelist in _IPCPackets)
+                // The first byte holds the packet count, at most 255 (the rest wait for the next
+                // batch), and the packets follow back to back with no separators between them.
+                List<byte[]> batch = _IPCPackets.GetRange(0, Math.Min(_IPCPackets.Count, 255));
+                bytes.Add((byte)batch.Count);
+                foreach (byte[] bytelist in batch)
                 {
                     bytes.AddRange(bytelist);
                 }
@@ -426,9 +432,9 @@ namespace VelleNix.Communications
                 bytes.Add((byte)0);
                 bytes.Add((byte)0);
 
-                // The queue is cleared inside the same lock that copied it, so packets queued
-                // while this send runs go into the next batch.
-                _IPCPackets.Clear();
+                // The batch leaves the queue inside the same lock that copied it, so packets
+                // queued while this send runs go into the next batch.
+                _IPCPackets.RemoveRange(0, batch.Count);
 
             }
 
@@ -460,7 +466,7 @@ namespace VelleNix.Communications
             List<byte> Recipe = new List<byte>();
 
             // An empty array sends nothing.
-            if (SerialNumbers.Length < 1 || SerialNumbers.Length > 256)
+            if (SerialNumbers.Length < 1 || SerialNumbers.Length > 255)
                 return;
 
             // The leading byte holds the number of serial numbers.

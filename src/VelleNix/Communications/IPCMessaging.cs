@@ -75,6 +75,9 @@ namespace VelleNix.Communications
         [DllImport( "kernel32.dll", EntryPoint = "FormatMessage", SetLastError = true )]
         private static extern uint FormatMessage( uint dwFlags, IntPtr lpSource, uint dwMessageId, uint dwLanguageId, ref IntPtr lpBuffer, uint nSize, IntPtr pArguments );
 
+        [DllImport( "kernel32.dll", EntryPoint = "LocalFree" )]
+        private static extern IntPtr LocalFree( IntPtr hMem );
+
         [DllImport( "user32.dll", EntryPoint = "GetWindowThreadProcessId" )]
         private static extern uint GetWindowThreadProcessId( IntPtr hWnd, IntPtr ProcessId );
 
@@ -262,6 +265,7 @@ namespace VelleNix.Communications
             if (test > 0)
             {
                 string tmp = Marshal.PtrToStringAnsi(buffer);
+                LocalFree(buffer);
                 message += tmp;
             }
 
@@ -382,17 +386,18 @@ namespace VelleNix.Communications
             lock (IPCPadlock)
             {
                 // Wrapper layout: one count byte, the packets back to back, then two zero bytes.
-                // The count is cast to a byte, so only its low 8 bits are kept.
-                SerialBytes.Add((byte)_IPCPackets.Count);
-                foreach (byte[] ipcpacket in _IPCPackets)
+                // The count byte holds at most 255, so further packets wait for the next pass.
+                List<byte[]> batch = _IPCPackets.GetRange(0, Math.Min(_IPCPackets.Count, 255));
+                SerialBytes.Add((byte)batch.Count);
+                foreach (byte[] ipcpacket in batch)
                 {
                     SerialBytes.AddRange(ipcpacket);
                 }
                 SerialBytes.Add((byte)0);
                 SerialBytes.Add((byte)0);
-                // The queue is emptied under the same lock that filled it, so a packet added
-                // during the send waits for the next pass.
-                _IPCPackets.Clear();
+                // The batch leaves the queue under the same lock that filled it, so a packet
+                // added during the send waits for the next pass.
+                _IPCPackets.RemoveRange(0, batch.Count);
             }
             DateTime StartTime = DateTime.Now;
             {
@@ -410,8 +415,9 @@ namespace VelleNix.Communications
         {
             List<byte> SerialBytes = new List<byte>();
 
-            // Empty lists and lists of more than 256 entries are ignored without sending anything.
-            if (SerialNumbers.Length < 1 || SerialNumbers.Length > 256){
+            // Empty lists and lists of more than 255 entries (the count is one byte) are ignored
+            // without sending anything.
+            if (SerialNumbers.Length < 1 || SerialNumbers.Length > 255){
                 return;
             }
 
