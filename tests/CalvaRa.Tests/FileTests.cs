@@ -96,6 +96,9 @@ namespace CalvaRa.Tests
                 Assert.Empty(Alias.Aliases);
                 Alias.Serialize(file);
                 Assert.Equal("<ArrayOfDeviceAlias><DeviceAlias>", File.ReadAllText(file));
+                // A readable state again (no file), so the program's list is saved in later tests.
+                File.Delete(file);
+                Alias.Deserialize(file);
             });
             list.SetValue(null, programList);
         }
