@@ -86,7 +86,6 @@ namespace CalvaRa.Communications
                         //Send registered logger and alias information, all of it: the server may be new
                         foreach (KeyValuePair<string, int> tag in _announcedTags.ToList())
                             Announce(tag.Key, tag.Value);
-                        _sentAliases.Clear();
                         InitAliasing();
                     }
                 }

@@ -102,7 +102,6 @@ namespace CalvaRa.Communications
                     // aliases, so every one is announced again.
                     foreach (KeyValuePair<string, int> tag in AnnouncedTags.ToList())
                         Announce(tag.Key, tag.Value);
-                    SentAliases.Clear();
                     InitAliasing();
                 }
                 }
