@@ -216,8 +216,7 @@ namespace CalvaRa.Communications
 
         static void Aliases_ListChanged(object sender, ListChangedEventArgs e)
         {
-            // SentAliases is shared with the worker thread, which announces them all again on a
-            // reconnect.
+            // SentAliases is shared with the worker thread, which updates it on a reconnect.
             lock (Padlock)
             {
                 UpdateAliases(sender as IList<DeviceAlias>);
