@@ -23,7 +23,7 @@ namespace CalvaRa
             {
 
                 selectedReadingRate = CalvaRa.Properties.Settings.Default.StartReadingRateSeconds;
-                cbReadRate.SelectedItem = rates.FirstOrDefault(var => var.Seconds == selectedReadingRate);
+                cbReadRate.SelectedItem = rates.FirstOrDefault(rate => rate.Seconds == selectedReadingRate);
             }
             else
                 cbReadRate.SelectedIndex = 0;
@@ -64,7 +64,7 @@ namespace CalvaRa
                 string message = "WARNING!\n\n";
                 message += "If you start all selected loggers at the current reading rate, network issues may occur. ";
                 message += "It is recommended you select a reading rate of at least ";
-                message += cbReadRate.Items.OfType<VelleNix.Device.ReadingRateInfo>().First(var => Math.Round(Devices.Count / var.Seconds) <= maxReadingsPerSec).ToString().ToLower() + ".";
+                message += cbReadRate.Items.OfType<VelleNix.Device.ReadingRateInfo>().First(rate => Math.Round(Devices.Count / rate.Seconds) <= maxReadingsPerSec).ToString().ToLower() + ".";
                 message += "\n\nDo you want to start anyway?";
                 if (MessageBox.Show(this, message, "Warning!", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
                     return;

@@ -32,7 +32,7 @@ namespace CalvaRa
                 selectedReadingRate = Settings.Default.StartReadingRateSeconds;
 
                 //match drop down selection to this reading rate
-                this.cbReadRate.SelectedItem = readingRates.FirstOrDefault(var => var.Seconds == selectedReadingRate);
+                this.cbReadRate.SelectedItem = readingRates.FirstOrDefault(rate => rate.Seconds == selectedReadingRate);
             }
             else // on the first use of this form, set the drop down to the first item
                 this.cbReadRate.SelectedIndex = 0;
@@ -96,7 +96,7 @@ namespace CalvaRa
                 string msg = "WARNING!\n\n";
                 msg += "If you start all selected loggers at the current reading rate, network issues may occur. ";
                 msg += "It is recommended you select a reading rate of at least ";
-                var rates = from ReadingRateInfo var in cbReadRate.Items.OfType<ReadingRateInfo>() where Math.Round(Devices.Count / (double)var.Seconds) <= maxReadingsPerSec select var;
+                var rates = from rate in cbReadRate.Items.OfType<ReadingRateInfo>() where Math.Round(Devices.Count / (double)rate.Seconds) <= maxReadingsPerSec select rate;
                 msg += rates.First().ToString().ToLower() + ".";
                 msg += "\n\nDo you want to start anyway?";
                 if (MessageBox.Show(this, msg, "Warning!", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
