@@ -173,16 +173,15 @@ namespace CalvaRa
                 case Keys.Control:
                     switch(keyValue)
                     {
-                        // Windows virtual-key codes. Only these navigation keys and Ctrl+A may
-                        // change the selection.
-                        case 33://Page Up
-                        case 34://Page Down
-                        case 38://Up
-                        case 40://Down
+                        // Only these navigation keys and Ctrl+A may change the selection.
+                        case (int)Keys.PageUp:
+                        case (int)Keys.PageDown:
+                        case (int)Keys.Up:
+                        case (int)Keys.Down:
                             allowSelectionUpdate = true;
                             break;
                         default:
-                            if(e.Modifiers == Keys.Control && keyValue == 65)//Ctrl+A
+                            if(e.Modifiers == Keys.Control && keyValue == (int)Keys.A)
                                 allowSelectionUpdate = true;
                             break;
                     }

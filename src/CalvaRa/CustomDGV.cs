@@ -57,19 +57,19 @@ namespace CalvaRa
                 DataGridViewRow[] rows = new DataGridViewRow[this.Rows.Count];
                 this.Rows.CopyTo(rows, 0);
 
-                int heightOfVisibleRows = 0;
+                int visibleRows = 0;
                 foreach (DataGridViewRow row in rows)
                 {
                     if (row.IsNewRow || row.Visible)
                     {
-                        heightOfVisibleRows++;
+                        visibleRows++;
                     }
                 }
 
                 // Counts rows rather than measuring them, assuming every row has the template
                 // height. For example, 10 rows × 22 = 220 ≤ Height minus the header height keeps
                 // the bar disabled.
-                if (heightOfVisibleRows * this.RowTemplate.Height <= this.Height - this.ColumnHeadersHeight)
+                if (visibleRows * this.RowTemplate.Height <= this.Height - this.ColumnHeadersHeight)
                 {
                     VerticalScrollBar.Enabled = false;
                 }
@@ -189,9 +189,9 @@ namespace CalvaRa
             Keys keyMods = e.Modifiers;
             if (keyMods == Keys.None || keyMods == Keys.Shift || keyMods == Keys.Control)
             {
-                // Only these key values, with no modifier, Shift or Ctrl (Ctrl only with 65), may
-                // change the remembered selection.
-                if (keyValue == 33 || keyValue == 34 || keyValue == 38 || keyValue == 40 || (keyMods == Keys.Control && keyValue == 65))
+                // Only these keys, with no modifier, Shift or Ctrl (Ctrl only with A), may change
+                // the remembered selection.
+                if (keyValue == (int)Keys.PageUp || keyValue == (int)Keys.PageDown || keyValue == (int)Keys.Up || keyValue == (int)Keys.Down || (keyMods == Keys.Control && keyValue == (int)Keys.A))
                 {
                     allowSelectionUpdate = true;
                 }
@@ -365,7 +365,7 @@ namespace CalvaRa
                 // Skips rows beyond the binding source count and rows with no bound item.
                 if (row != null && row.Index > -1 && row.Index < ((BindingSource)DataSource).Count && row.DataBoundItem != null)
                 {
-                    row.Selected = (row.Index < Rows.Count && row.Visible && selectedIDs.Contains((UInt64)row.Cells[0].Value));
+                    row.Selected = (row.Index < Rows.Count && row.Visible && selectedIDs.Contains((ulong)row.Cells[0].Value));
                 }
             }
             ((BindingSource)DataSource).RaiseListChangedEvents = true;
