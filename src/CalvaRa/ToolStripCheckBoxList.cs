@@ -41,23 +41,23 @@ namespace CalvaRa
         {
             panel = (FlowLayoutPanel)base.Control;
             panel.FlowDirection = FlowDirection.TopDown;
-            Padding pingpadding = new Padding();
-            pingpadding.All = 0;
+            Padding padding = new Padding();
+            padding.All = 0;
             panel.Width = cbSearchID.Width = cbSearchSerial.Width = 110;
             cbSearchID.Font = cbSearchSerial.Font = new System.Drawing.Font("Segoe UI", 8.25f);
             cbSearchID.Height = cbSearchSerial.Height = 17;
-            cbSearchID.Margin = cbSearchSerial.Margin = pingpadding;
-            cbSearchID.Padding = cbSearchSerial.Padding = pingpadding;
+            cbSearchID.Margin = cbSearchSerial.Margin = padding;
+            cbSearchID.Padding = cbSearchSerial.Padding = padding;
             // Both boxes start checked, so the rule that at least one stays checked holds from the
             // start.
             cbSearchID.Checked = cbSearchSerial.Checked = true;
             cbSearchID.Text = "Search by ID";
             cbSearchSerial.Text = "Search by Serial";
-            panel.Margin = pingpadding;
+            panel.Margin = padding;
             // Padding is a struct, so changing it here leaves the margins and paddings assigned
             // above at zero. Only the panel gets 5 pixels on the left and right.
-            pingpadding.Left = pingpadding.Right = 5;
-            panel.Padding = pingpadding;
+            padding.Left = padding.Right = 5;
+            panel.Padding = padding;
             panel.BackColor = System.Drawing.Color.Transparent;
             panel.Controls.Add(cbSearchID);
             panel.Controls.Add(cbSearchSerial);
