@@ -20,12 +20,12 @@ namespace CalvaRa
         private Label lblBaseAddress;
         private Label lblRepeaters;
         private Label lblNoBase;
-        private Button lblViewLegal;
+        private Button btnViewLegal;
         private Label lblBaseVersion;
         private Label lblAddress;
         private Label lblSWVersion;
 
-        internal frmAbout(System.Collections.Generic.IList<MiWiManager> m)
+        internal frmAbout(System.Collections.Generic.IList<MiWiManager> managers)
         {
             InitializeComponent();
 
@@ -47,13 +47,13 @@ namespace CalvaRa
             else lblUSBDriver.Text += " not loaded";
 
 
-            if (m.Count > 0)
+            if (managers.Count > 0)
             {
                 lblNoBase.Visible = false;
-                MiWiManager mwm = m[0];
-                lblBaseAddress.Text += " " + mwm.MyAddress.ToLongString();
-                lblBaseVersion.Text += " " + mwm.MyRevision;
-                lblRepeaters.Text += " " + mwm.NetworkBeacons.Count;
+                MiWiManager manager = managers[0];
+                lblBaseAddress.Text += " " + manager.MyAddress.ToLongString();
+                lblBaseVersion.Text += " " + manager.MyRevision;
+                lblRepeaters.Text += " " + manager.NetworkBeacons.Count;
             }
             // lblNoBase is inside pnlBase, so only the base details are hidden.
             else lblRepeaters.Visible = lblBaseVersion.Visible = lblBaseAddress.Visible = false;
@@ -64,7 +64,7 @@ namespace CalvaRa
             Close();
         }
 
-        private void lblViewLegal_Click(object sender, EventArgs e)
+        private void btnViewLegal_Click(object sender, EventArgs e)
         {
             using (Form dlg = new frmLegalNotice() { Owner = this })
             {
@@ -87,7 +87,7 @@ namespace CalvaRa
             pbName = new PictureBox();
             borderPanel = new Panel();
             contentPanel = new Panel();
-            lblViewLegal = new Button();
+            btnViewLegal = new Button();
             pnlBase = new Panel();
             lblRepeaters = new Label();
             lblNoBase = new Label();
@@ -126,7 +126,7 @@ namespace CalvaRa
             // contentPanel
             // 
             contentPanel.BackColor = SystemColors.Control;
-            contentPanel.Controls.Add(lblViewLegal);
+            contentPanel.Controls.Add(btnViewLegal);
             contentPanel.Controls.Add(pnlBase);
             contentPanel.Controls.Add(lblUSBDriver);
             contentPanel.Controls.Add(lblUSBDLL);
@@ -136,16 +136,16 @@ namespace CalvaRa
             contentPanel.Size = new Size(411, 174);
             contentPanel.TabIndex = 0;
             // 
-            // lblViewLegal
+            // btnViewLegal
             // 
-            lblViewLegal.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            lblViewLegal.Location = new Point(187, 136);
-            lblViewLegal.Name = "lblViewLegal";
-            lblViewLegal.Size = new Size(188, 24);
-            lblViewLegal.TabIndex = 8;
-            lblViewLegal.Text = "View Legal Notice";
-            lblViewLegal.UseVisualStyleBackColor = true;
-            lblViewLegal.Click += new EventHandler(lblViewLegal_Click);
+            btnViewLegal.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            btnViewLegal.Location = new Point(187, 136);
+            btnViewLegal.Name = "btnViewLegal";
+            btnViewLegal.Size = new Size(188, 24);
+            btnViewLegal.TabIndex = 8;
+            btnViewLegal.Text = "View Legal Notice";
+            btnViewLegal.UseVisualStyleBackColor = true;
+            btnViewLegal.Click += new EventHandler(btnViewLegal_Click);
             // 
             // pnlBase
             // 

@@ -14,7 +14,7 @@ namespace CalvaRa
         private Label lblSWVersion;
         private Panel borderPanel;
         private Panel contentPanel;
-        private Button lblViewLegal;
+        private Button btnViewLegal;
         private Panel pnlBase;
         private Label lblRepeaters;
         private Label lblNoBase;
@@ -48,7 +48,7 @@ namespace CalvaRa
             this.lblSWVersion = new System.Windows.Forms.Label();
             this.borderPanel = new System.Windows.Forms.Panel();
             this.contentPanel = new System.Windows.Forms.Panel();
-            this.lblViewLegal = new System.Windows.Forms.Button();
+            this.btnViewLegal = new System.Windows.Forms.Button();
             this.pnlBase = new System.Windows.Forms.Panel();
             this.lblRepeaters = new System.Windows.Forms.Label();
             this.lblNoBase = new System.Windows.Forms.Label();
@@ -84,7 +84,7 @@ namespace CalvaRa
             // contentPanel
             // 
             this.contentPanel.BackColor = System.Drawing.SystemColors.Control;
-            this.contentPanel.Controls.Add(this.lblViewLegal);
+            this.contentPanel.Controls.Add(this.btnViewLegal);
             this.contentPanel.Controls.Add(this.pnlBase);
             this.contentPanel.Controls.Add(this.lblUSBDriver);
             this.contentPanel.Controls.Add(this.lblUSBDLL);
@@ -93,16 +93,16 @@ namespace CalvaRa
             this.contentPanel.Size = new System.Drawing.Size(411, 272);
             this.contentPanel.TabIndex = 0;
             // 
-            // lblViewLegal
+            // btnViewLegal
             // 
-            this.lblViewLegal.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblViewLegal.Location = new System.Drawing.Point(20, 128);
-            this.lblViewLegal.Name = "lblViewLegal";
-            this.lblViewLegal.Size = new System.Drawing.Size(188, 24);
-            this.lblViewLegal.TabIndex = 8;
-            this.lblViewLegal.Text = "View Legal Notice";
-            this.lblViewLegal.UseVisualStyleBackColor = true;
-            this.lblViewLegal.Click += new System.EventHandler(this.lblViewLegal_Click);
+            this.btnViewLegal.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnViewLegal.Location = new System.Drawing.Point(20, 128);
+            this.btnViewLegal.Name = "btnViewLegal";
+            this.btnViewLegal.Size = new System.Drawing.Size(188, 24);
+            this.btnViewLegal.TabIndex = 8;
+            this.btnViewLegal.Text = "View Legal Notice";
+            this.btnViewLegal.UseVisualStyleBackColor = true;
+            this.btnViewLegal.Click += new System.EventHandler(this.btnViewLegal_Click);
             // 
             // pnlBase
             // 
@@ -215,10 +215,10 @@ namespace CalvaRa
         #endregion
 
         /// <summary>
-        /// Fills in the labels once, at construction. m must not be null, and only its first
-        /// manager is shown.
+        /// Fills in the labels once, at construction. managers must not be null, and only its
+        /// first manager is shown.
         /// </summary>
-        public frmAboutGeneric(IList<MiWiManager> m)
+        public frmAboutGeneric(IList<MiWiManager> managers)
         {
             InitializeComponent();
 
@@ -236,12 +236,12 @@ namespace CalvaRa
             else
                 lblUSBDriver.Text += " not loaded";
 
-            if (m.Count > 0)
+            if (managers.Count > 0)
             {
                 // lblNoBase sits at the same spot as lblBaseVersion, so it is hidden before the
                 // base details are shown.
                 lblNoBase.Visible = false;
-                MiWiManager manager = m[0];
+                MiWiManager manager = managers[0];
                 // Each value is appended to the designer caption, so those captions must stay as
                 // the label prefixes.
                 lblBaseAddress.Text += " " + manager.MyAddress.ToLongString();
@@ -260,7 +260,7 @@ namespace CalvaRa
             Close();
         }
 
-        private void lblViewLegal_Click(object sender, System.EventArgs e)
+        private void btnViewLegal_Click(object sender, System.EventArgs e)
         {
             using (frmLegalNotice frmLicense = new frmLegalNotice())
             {
