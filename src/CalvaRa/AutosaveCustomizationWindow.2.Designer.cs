@@ -122,7 +122,7 @@ namespace CalvaRa
             this.dgvDate.ShowRowErrors = false;
             this.dgvDate.Size = new System.Drawing.Size(121, 19);
             this.dgvDate.TabIndex = 1;
-            this.dgvDate.ColumnDisplayIndexChanged += new System.Windows.Forms.DataGridViewColumnEventHandler(this.dataGridView1_ColumnDisplayIndexChanged);
+            this.dgvDate.ColumnDisplayIndexChanged += new System.Windows.Forms.DataGridViewColumnEventHandler(this.dgvDate_ColumnDisplayIndexChanged);
             // 
             // clmMonth
             // 

@@ -74,7 +74,7 @@ namespace CalvaRa
             }
         }
 
-        private void dataGridView1_ColumnDisplayIndexChanged(object sender, DataGridViewColumnEventArgs e)
+        private void dgvDate_ColumnDisplayIndexChanged(object sender, DataGridViewColumnEventArgs e)
         {
             ChangeDate();
         }

@@ -87,7 +87,7 @@ namespace CalvaRa
         /// <summary>
         /// Handles the event when the date sequence changes and updates the example date accordingly.
         /// </summary>
-        private void dataGridView1_ColumnDisplayIndexChanged(object sender, DataGridViewColumnEventArgs e)
+        private void dgvDate_ColumnDisplayIndexChanged(object sender, DataGridViewColumnEventArgs e)
         {
             this.ChangeDate();
         }
@@ -202,18 +202,18 @@ namespace CalvaRa
         private bool Validate(string str, bool isFile)
         {
             // Check for invalid chars
-            string pin;
+            string pattern;
 
             if (isFile)
             {
-                pin = @"[\\/:\*\?""<>\|]";
+                pattern = @"[\\/:\*\?""<>\|]";
             }
             else
             {
-                pin = @"[:\*\?""<>\|]";
+                pattern = @"[:\*\?""<>\|]";
             }
 
-            if (Regex.IsMatch(str, pin))
+            if (Regex.IsMatch(str, pattern))
             {
                 MessageBox.Show("One or more of the following invalid characters were found in the " + (isFile ? "file name\n" : "directory name:\n")
                     + (isFile ? "\\ / : * ? \" < > |" : ": * ? \" < > |"), "Invalid characters", MessageBoxButtons.OK, MessageBoxIcon.Stop);
