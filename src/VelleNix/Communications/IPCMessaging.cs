@@ -260,13 +260,13 @@ namespace VelleNix.Communications
 
             // With FORMAT_MESSAGE_ALLOCATE_BUFFER the system allocates the text, and buffer
             // receives its address.
-            uint test = FormatMessage(FORMAT_MESSAGE_FROM_SYSTEM | FORMAT_MESSAGE_ALLOCATE_BUFFER | FORMAT_MESSAGE_IGNORE_INSERTS,
+            uint chars = FormatMessage(FORMAT_MESSAGE_FROM_SYSTEM | FORMAT_MESSAGE_ALLOCATE_BUFFER | FORMAT_MESSAGE_IGNORE_INSERTS,
                                         IntPtr.Zero, (uint)errorCode, 0, ref buffer, 0, IntPtr.Zero);
-            if (test > 0)
+            if (chars > 0)
             {
-                string tmp = Marshal.PtrToStringAnsi(buffer);
+                string text = Marshal.PtrToStringAnsi(buffer);
                 LocalFree(buffer);
-                message += tmp;
+                message += text;
             }
 
             message += "(Error Code " + errorCode + ")";
@@ -400,11 +400,9 @@ namespace VelleNix.Communications
                 _IPCPackets.RemoveRange(0, batch.Count);
             }
             DateTime StartTime = DateTime.Now;
-            {
-                Instance.SendMessage(IPCMessaging.enumMessageTypes.MESSAGE_MULTIDATA_WRAPPER, SerialBytes.ToArray());
-            }
+            Instance.SendMessage(IPCMessaging.enumMessageTypes.MESSAGE_MULTIDATA_WRAPPER, SerialBytes.ToArray());
             TimeSpan delta = DateTime.Now - StartTime;
-            DebugOut.WriteLine("IPC", "Sendtime " + (delta.TotalMilliseconds).ToString() + "mS for " + SerialBytes[0] + " packets.");
+            DebugOut.WriteLine("IPC", "Sendtime " + delta.TotalMilliseconds + "mS for " + SerialBytes[0] + " packets.");
             _LastSendTime = DateTime.Now;
             // The time this send took becomes the next pause, which the setter raises to at least
             // 2000 ms.
