@@ -72,15 +72,15 @@ namespace CalvaRa
 
             // A parameter counts as on only when it is present and non-empty, so a key passed with
             // an empty value means off.
-            bool i_DesktopShortcut = Context.Parameters.ContainsKey(DESKTOP) && Context.Parameters[DESKTOP] != string.Empty;
-            bool i_QuickShortcut = Context.Parameters.ContainsKey(QUICKLAUNCH) && Context.Parameters[QUICKLAUNCH] != string.Empty;
-            bool i_StartShortcut = Context.Parameters.ContainsKey(STARTMENU) && Context.Parameters[STARTMENU] != string.Empty;
-            bool i_AllUsers = Context.Parameters.ContainsKey(EVERYONE) && Context.Parameters[EVERYONE] != string.Empty;
+            bool isDesktop = Context.Parameters.ContainsKey(DESKTOP) && Context.Parameters[DESKTOP] != string.Empty;
+            bool isQuickLaunch = Context.Parameters.ContainsKey(QUICKLAUNCH) && Context.Parameters[QUICKLAUNCH] != string.Empty;
+            bool isStartMenu = Context.Parameters.ContainsKey(STARTMENU) && Context.Parameters[STARTMENU] != string.Empty;
+            bool isAllUsers = Context.Parameters.ContainsKey(EVERYONE) && Context.Parameters[EVERYONE] != string.Empty;
 
-            if (i_DesktopShortcut)
+            if (isDesktop)
             {
                 string destination = null;
-                if (i_AllUsers)
+                if (isAllUsers)
                 {
                     try
                     {
@@ -100,16 +100,16 @@ namespace CalvaRa
                 CreateShortcut(destination);
             }
 
-            if (i_QuickShortcut)
+            if (isQuickLaunch)
             {
                 // Quick Launch is always per-user, even when AllUsers is set.
                 CreateShortcut(QuickLaunchFolder);
             }
 
-            if (i_StartShortcut)
+            if (isStartMenu)
             {
                 string destination = null;
-                if (i_AllUsers)
+                if (isAllUsers)
                 {
                     try
                     {
@@ -173,12 +173,12 @@ namespace CalvaRa
 
             try
             {
-                IWshShortcut Shortcut = (IWshShortcut)new WshShellClass().CreateShortcut(shortcutAddress);
+                IWshShortcut shortcut = (IWshShortcut)new WshShellClass().CreateShortcut(shortcutAddress);
                 // The shortcut points at the assembly holding this installer, and its icon comes
                 // from that same file.
-                Shortcut.TargetPath = Shortcut.IconLocation = ShortcutTarget;
-                Shortcut.WorkingDirectory = new FileInfo(Shortcut.IconLocation).DirectoryName;
-                Shortcut.Save();
+                shortcut.TargetPath = shortcut.IconLocation = ShortcutTarget;
+                shortcut.WorkingDirectory = new FileInfo(shortcut.IconLocation).DirectoryName;
+                shortcut.Save();
             }
             catch (Exception ex)
             {
@@ -209,25 +209,25 @@ namespace CalvaRa
             // Delete current user's desktop shortcut
             DeleteShortcut(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
 
-            string folder2 = null;
+            string startMenu = null;
 
             // Delete all users' start menu shortcuts
             try
             {
-                folder2 = Environment.GetEnvironmentVariable("ALLUSERSPROFILE");
+                startMenu = Environment.GetEnvironmentVariable("ALLUSERSPROFILE");
                 if (Environment.OSVersion.Version.Major > 5)
                 {
-                    folder2 += @"\Microsoft\Windows";
+                    startMenu += @"\Microsoft\Windows";
                 }
-                folder2 += @"\Start Menu\Programs\" + label;
-                DeleteShortcut(folder2, true);
+                startMenu += @"\Start Menu\Programs\" + label;
+                DeleteShortcut(startMenu, true);
             }
             catch { }
 
             // Delete current user's start menu shortcut
-            folder2 = Environment.GetFolderPath(Environment.SpecialFolder.Programs);
-            folder2 += "\\" + label;
-            DeleteShortcut(folder2, true);
+            startMenu = Environment.GetFolderPath(Environment.SpecialFolder.Programs);
+            startMenu += "\\" + label;
+            DeleteShortcut(startMenu, true);
 
             // Delete current user's quick launch shortcut
             DeleteShortcut(QuickLaunchFolder);
