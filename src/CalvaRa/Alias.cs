@@ -51,7 +51,7 @@ namespace CalvaRa
 
                 if (units == null)
                 {
-                    units = new List<Unit>(selectedUnit.AllConversions) { };
+                    units = new List<Unit>(selectedUnit.AllConversions);
                 }
             }
         }

@@ -239,7 +239,7 @@ namespace CalvaRa
                 return;
             }
 
-            // Convert entery to a salted hash and save
+            // Convert entry to a salted hash and save
             Settings.Default.AdminPassword = HashPassword(txtConfirm.Text);
             Settings.Default.Save();
             canClose = true;

@@ -12,13 +12,13 @@ namespace CalvaRa
         public static string ParseFileName(string pathIn, Device sender, DateTime startDate)
         {
             string invalid = string.Concat(@"[", Regex.Escape(new string(Path.GetInvalidFileNameChars())), @"]");
-            Regex el = new Regex(invalid, RegexOptions.CultureInvariant | RegexOptions.Singleline | RegexOptions.Compiled);
+            Regex invalidChars = new Regex(invalid, RegexOptions.CultureInvariant | RegexOptions.Singleline | RegexOptions.Compiled);
 
             //deviceID
-            pathIn = pathIn.Replace("[DeviceID]", el.Replace(sender.ID, ""));
+            pathIn = pathIn.Replace("[DeviceID]", invalidChars.Replace(sender.ID, ""));
 
             //serial number
-            pathIn = pathIn.Replace("[SerialNumber]", el.Replace(sender.SerialNumber, ""));
+            pathIn = pathIn.Replace("[SerialNumber]", invalidChars.Replace(sender.SerialNumber, ""));
 
             //date segments
             pathIn = SeparateDate(pathIn, startDate);

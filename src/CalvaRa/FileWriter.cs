@@ -18,11 +18,11 @@ namespace CalvaRa
             lock (padlock)
             {
                 bool overwrite = true;
-                FileInfo i = new FileInfo(filename);
-                if (i.Exists && i.Length > BYTE_LIMIT)
+                FileInfo info = new FileInfo(filename);
+                if (info.Exists && info.Length > BYTE_LIMIT)
                 {
                     string currentLine = string.Empty;
-                    using (StreamReader reader = new StreamReader(i.OpenRead()))
+                    using (StreamReader reader = new StreamReader(info.OpenRead()))
                     {
                         int pos = 0;
                         while (pos < BYTE_LIMIT && (currentLine = reader.ReadLine()) != null)

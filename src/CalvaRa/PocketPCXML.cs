@@ -44,7 +44,7 @@ namespace CalvaRa
         /// </summary>
         public static void SerializeToXML(byte[] aryReceivedModelInfo, byte[] aryReceivedConfiguration, byte[] aryDataStream, string FileName)
         {
-            System.Xml.Serialization.XmlSerializer s = new System.Xml.Serialization.XmlSerializer(typeof(PocketPCXML));
+            XmlSerializer serializer = new XmlSerializer(typeof(PocketPCXML));
 
             PocketPCXML aPocketPCXML = new PocketPCXML();
             string bytes = string.Empty;
@@ -94,14 +94,14 @@ namespace CalvaRa
             aPocketPCXML.Packets = new Packet[] { packet };
             aPocketPCXML.DataStreamCheck = packet.PackDataCheck;
 
-            System.Xml.Serialization.XmlSerializerNamespaces n = new XmlSerializerNamespaces();
+            XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
             // An empty prefix and namespace keep the xsi and xsd declarations off the root
             // element.
-            n.Add("", "");
+            ns.Add("", "");
             // This StreamWriter constructor overwrites any existing file.
             using (StreamWriter stream = new StreamWriter(FileName))
             {
-                s.Serialize(stream, aPocketPCXML, n);
+                serializer.Serialize(stream, aPocketPCXML, ns);
             }
         }
     }

@@ -70,7 +70,7 @@ namespace CalvaRa
         public static int Progress
         {
             get {
-                if (!InstanceValid) return (0);
+                if (!InstanceValid) return 0;
                 return Instance.pbUpdate.Value;
             }
             set {

@@ -16,8 +16,8 @@ namespace CalvaRa
     public class ChannelUnit : NotifyPropertyChangedBase
     {
         // Label that determines if channelname so add to string
-        private string cl;
-        public string ChannelName { get { return cl; } set { cl = value; } }
+        private string channelName;
+        public string ChannelName { get { return channelName; } set { channelName = value; } }
 
         // Preferred Unit Units
         private List<Unit> units = null;
