@@ -118,28 +118,28 @@ namespace CalvaRa
         /// <returns>update rate in seconds</returns>
         private ushort CalculateUpdateRate(double readingRate, double updatePercent)
         {
-            double calcNum = 0.0;
+            double updateRate = 0.0;
 
             updatePercent = (updatePercent / 50) - 1;
 
-            double tempOne = (readingRate * 0.28) + 13.6;
+            double baseUr = (readingRate * 0.28) + 13.6;
 
             if (updatePercent > 0)
             {
-                calcNum = tempOne + ((60 - tempOne) * updatePercent);
+                updateRate = baseUr + ((60 - baseUr) * updatePercent);
             }
             else
             {
-                calcNum = tempOne + ((tempOne - 10) * updatePercent); 
+                updateRate = baseUr + ((baseUr - 10) * updatePercent); 
             }
 
-            if (calcNum < 10)
-                calcNum = 10;
+            if (updateRate < 10)
+                updateRate = 10;
 
-            if (calcNum > 60)
-                calcNum = 60;
+            if (updateRate > 60)
+                updateRate = 60;
 
-            return (ushort)Math.Round(calcNum, 0);
+            return (ushort)Math.Round(updateRate, 0);
         }
 
         private void cbReadRate_SelectedIndexChanged(object sender, EventArgs e)

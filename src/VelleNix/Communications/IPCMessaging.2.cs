@@ -463,28 +463,28 @@ namespace VelleNix.Communications
             //       Save Directory
             // --- Loop ---
 
-            List<byte> Recipe = new List<byte>();
+            List<byte> SerialBytes = new List<byte>();
 
             // An empty array sends nothing.
             if (SerialNumbers.Length < 1 || SerialNumbers.Length > 255)
                 return;
 
             // The leading byte holds the number of serial numbers.
-            Recipe.Add((byte)SerialNumbers.Length);
+            SerialBytes.Add((byte)SerialNumbers.Length);
 
             foreach (string Serial in SerialNumbers)
             {
                 // Each entry starts with one byte for the serial length, followed by two bytes for
                 // the directory length, low byte first.
-                Recipe.Add((byte)Serial.Length);
-                Recipe.Add((byte)SaveDirectory.Length);
+                SerialBytes.Add((byte)Serial.Length);
+                SerialBytes.Add((byte)SaveDirectory.Length);
                 // For example, a 300-character directory gives the bytes 44 and 1.
-                Recipe.Add((byte)(SaveDirectory.Length >> 8)); //high byte...
-                Recipe.AddRange(Serial.ToBytes());
-                Recipe.AddRange(SaveDirectory.ToBytes());
+                SerialBytes.Add((byte)(SaveDirectory.Length >> 8)); //high byte...
+                SerialBytes.AddRange(Serial.ToBytes());
+                SerialBytes.AddRange(SaveDirectory.ToBytes());
             }
 
-            Instance.SendMessage(enumMessageTypes.MESSAGE_DEVICE_SAVE_DATA, Recipe.ToArray());
+            Instance.SendMessage(enumMessageTypes.MESSAGE_DEVICE_SAVE_DATA, SerialBytes.ToArray());
         }
     }
 }
