@@ -153,7 +153,7 @@ namespace VelleNix.Communications
         {
             if (m.Msg == WM_COPYDATA)
             {
-                var CD = (COPYDATASTRUCT)Marshal.PtrToStructure(m.LParam, typeof(COPYDATASTRUCT));
+                var cds = (COPYDATASTRUCT)Marshal.PtrToStructure(m.LParam, typeof(COPYDATASTRUCT));
             }
             base.WndProc(ref m);
         }
