@@ -136,10 +136,9 @@ namespace CalvaRa.Communications
         internal static void RemoveItem(string serial)
         {
             lock (Padlock)
-                _announcedTags.Remove(serial);
-            if (!ClientOnline) return;
-            lock (Padlock)
             {
+                _announcedTags.Remove(serial);
+                if (!ClientOnline) return;
                 try
                 {
                     _sendClient.DeviceRemoved(serial);
@@ -155,10 +154,9 @@ namespace CalvaRa.Communications
         {
             //Kept even while offline, so the next connection announces it
             lock (Padlock)
-                _announcedTags[serial] = channelCount;
-            if (!ClientOnline) return;
-            lock (Padlock)
             {
+                _announcedTags[serial] = channelCount;
+                if (!ClientOnline) return;
                 try
                 {
                     _sendClient.DeviceAppeared(serial, channelCount);

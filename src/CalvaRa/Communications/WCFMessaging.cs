@@ -144,11 +144,10 @@ namespace CalvaRa.Communications
         static internal void RemoveItem(string serial)
         {
             lock (Padlock)
-                AnnouncedTags.Remove(serial);
-            if (!ClientOnline)
-                return;
-            lock (Padlock)
             {
+                AnnouncedTags.Remove(serial);
+                if (!ClientOnline)
+                    return;
                 try { _sendClient.DeviceRemoved(serial); }
                 catch (Exception ex)
                 {
@@ -163,11 +162,10 @@ namespace CalvaRa.Communications
         {
             // Kept even while offline, so the next connection announces it.
             lock (Padlock)
-                AnnouncedTags[serial] = channelCount;
-            if (!ClientOnline)
-                return;
-            lock (Padlock)
             {
+                AnnouncedTags[serial] = channelCount;
+                if (!ClientOnline)
+                    return;
                 try { _sendClient.DeviceAppeared(serial, channelCount); }
                 catch (Exception ex)
                 {
