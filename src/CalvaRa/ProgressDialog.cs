@@ -223,10 +223,7 @@ namespace CalvaRa
         public static new void ShowDialog(string message, int progressMax)
         {
             // Without a given time the bar fills in about 5000 ms.
-            Instance = new TimerProgressDialog(message, progressMax, 5000);
-            Instance.ShowDialog();
-            Instance.Dispose();
-            Instance = null;
+            ShowDialog(message, progressMax, 5000);
         }
     }
 }

@@ -72,11 +72,7 @@ namespace CalvaRa
 		/// </summary>
 		public static new void ShowDialog(string message, int progressMax)
 		{
-			// Create a new instance of our status dialog and display
-			Instance = new TimerProgressDialog(message,progressMax,5000);
-			Instance.ShowDialog();
-			Instance.Dispose();
-			Instance = null;
+			ShowDialog(message, progressMax, 5000);
 		}
 	}
 }
