@@ -422,7 +422,7 @@ namespace VelleNix.Communications
             {
                 // The first byte holds the packet count, at most 255 (the rest wait for the next
                 // batch), and the packets follow back to back with no separators between them.
-                List<byte[]> batch = _IPCPackets.GetRange(0, Math.Min(_IPCPackets.Count, 255));
+                List<byte[]> batch = _IPCPackets.GetRange(0, Math.Min(_IPCPackets.Count, byte.MaxValue));
                 bytes.Add((byte)batch.Count);
                 foreach (byte[] bytelist in batch)
                 {
@@ -466,7 +466,7 @@ namespace VelleNix.Communications
             List<byte> SerialBytes = new List<byte>();
 
             // An empty array sends nothing.
-            if (SerialNumbers.Length < 1 || SerialNumbers.Length > 255)
+            if (SerialNumbers.Length < 1 || SerialNumbers.Length > byte.MaxValue)
                 return;
 
             // The leading byte holds the number of serial numbers.

@@ -387,7 +387,7 @@ namespace VelleNix.Communications
             {
                 // Wrapper layout: one count byte, the packets back to back, then two zero bytes.
                 // The count byte holds at most 255, so further packets wait for the next pass.
-                List<byte[]> batch = _IPCPackets.GetRange(0, Math.Min(_IPCPackets.Count, 255));
+                List<byte[]> batch = _IPCPackets.GetRange(0, Math.Min(_IPCPackets.Count, byte.MaxValue));
                 SerialBytes.Add((byte)batch.Count);
                 foreach (byte[] ipcpacket in batch)
                 {
@@ -415,7 +415,7 @@ namespace VelleNix.Communications
 
             // Empty lists and lists of more than 255 entries (the count is one byte) are ignored
             // without sending anything.
-            if (SerialNumbers.Length < 1 || SerialNumbers.Length > 255){
+            if (SerialNumbers.Length < 1 || SerialNumbers.Length > byte.MaxValue){
                 return;
             }
 
